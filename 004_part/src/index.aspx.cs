@@ -1,0 +1,55 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+using guandongren;
+using GlobalsTools;
+
+
+public partial class index : System.Web.UI.Page
+{
+    private Main make_html = new Main();
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        #region 限定浏览器取页面缓存
+        Response.Cache.SetCacheability(HttpCacheability.NoCache);
+        #endregion
+        string checkmap = Request.QueryString["checkmap"];
+        string pageid = "index";
+        string where = "1=1";
+        string id = Request.QueryString["id"];
+        string mark = Request.QueryString["mark"];
+        string itemcounts = Request.QueryString["itemcounts"];
+        if (!string.IsNullOrEmpty(itemcounts))
+        {
+            int num = Convert.ToInt32(itemcounts);
+            num = num + 1;
+            itemcounts = num.ToString();
+        }
+        else
+            itemcounts = "1";
+
+        mark = string.IsNullOrEmpty(mark) ? "1" : mark;
+
+        pageid = string.IsNullOrEmpty(pageid) ? @"index" : pageid;
+
+        id = string.IsNullOrEmpty(id) ? string.Empty : id;
+
+        Response.Write(((MakeHtml)make_html).Get_html(
+                       Server.MapPath(Main.Read_setting(0)) + pageid + @".html",
+                       @"[where]|[mark]|[itemcounts]|[checkmap]|[id]|" +
+                       "[RandomNum]",
+                       @"" + where + @"" +
+                       @"|" + mark + @"" +
+                       @"|" + itemcounts + @"" +
+                       @"|" + checkmap + @"" +
+                       @"|" + id + @"" +
+                       @"|" + Main.getRandomNum(6, 1, 20) + @""
+                       ));
+    }
+}

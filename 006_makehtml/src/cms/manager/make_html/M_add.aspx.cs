@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using guandongren;
+
+public partial class cms_manager_make_html_M_add : System.Web.UI.Page
+{
+     Main make_htm = new Main();
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "make_add.html"));
+    }
+}

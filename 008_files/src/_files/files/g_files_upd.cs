@@ -1,0 +1,54 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+using System.IO;
+
+public partial class cms_manager_Files_g_files_upd : System.Web.UI.Page
+{
+    string t_m = "";
+    public bool html ;
+    public string u = Main.Read_setting(0);
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        t_m = Request.Params["f"];
+        string h = Request.Params["h"];
+        u = Request.Params["u"];
+        string str = "";
+        if (!string.IsNullOrEmpty(t_m))
+        {
+            if (!string.IsNullOrEmpty(h))
+            {
+                html = true;
+            }
+            string filepath = Server.MapPath(u);
+            StreamReader sr = File.OpenText(filepath+t_m);
+            string s;
+            while ((s = sr.ReadLine()) != null)
+            {
+                str = str + s + "\n";
+            }
+            if (!this.IsPostBack)
+            {
+                ask_content.Value = str;
+            }
+            sr.Close();
+        }
+    }
+    protected void button1_Click(object sender, EventArgs e)
+    {
+        string content = ask_content.InnerHtml;
+        string filepath = Server.MapPath(u);
+        if (content != "")
+        {
+            StreamWriter sw = new StreamWriter(filepath+t_m, false);
+            sw.Write(Server.HtmlDecode(content));
+            sw.Close();
+            Response.Write(Main.alert_text(2, "修改成功！", "../files/g_files.aspx?u=" + u));
+        }
+    }
+}

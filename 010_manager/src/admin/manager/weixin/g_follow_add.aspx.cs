@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+using System.Data.SqlClient;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class cms_manager_weixin_follow_add : System.Web.UI.Page
+{
+    Main make_htm = new Main();
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string uid = Request.Cookies["admin"].Value.ToString();
+        string url = "http://" + Request.Url.Host + "/mp/?u=" + uid;
+
+        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "weixin_account_add.html", "[uid]|[url]", uid + "|" + url));
+    }
+}
