@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.OleDb;
+
+/// <summary>
+/// 通用保存页（cms/manager/System/save.aspx）：table 表名，back 返回的列表地址；
+/// 没有 id 时添加，有 id 时按主键（第一列）修改，带 del 时删除勾选的 id
+/// </summary>
+public class g_save : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string table = Request.Form["table"];
+        string id = Request.Form["id"];
+        DataTable dt = guandongren.MakehtmlSQL.Query("select top 1 * from " + table).Tables[0];
+        string key = dt.Columns[0].ColumnName;
+        if (Request.Form["del"] != null)
+        {
+            if (string.IsNullOrEmpty(id))
+            {
+                Response.Write(Main.alert_text(4, "没有选择任何项！", string.Empty));
+                return;
+            }
+            foreach (string i in id.Split(','))
+            {
+                int n;
+                if (int.TryParse(i, out n))
+                    guandongren.MakehtmlSQL.ExecuteSql("delete from " + table + " where " + key + "=" + n);
+            }
+        }
+        else
+        {
+            List<string> names = new List<string>();
+            List<OleDbParameter> para = new List<OleDbParameter>();
+            foreach (string name in Request.Form.AllKeys)
+            {
+                if (name != null && name != key && dt.Columns.Contains(name))
+                {
+                    names.Add(name);
+                    para.Add(new OleDbParameter("@" + name, Request.Form[name]));
+                }
+            }
+            if (!Main.isNumber(id))
+                guandongren.MakehtmlSQL.ExecuteSql("insert into " + table + "(" + string.Join(",", names.ToArray()) + ") values(@" + string.Join(",@", names.ToArray()) + ")", para.ToArray());
+            else
+                guandongren.MakehtmlSQL.ExecuteSql("update " + table + " set " + string.Join(",", names.ConvertAll(n => n + "=@" + n).ToArray()) + " where " + key + "=" + id, para.ToArray());
+        }
+        Response.Write(Main.alert_text(2, "操作成功！", Request.Form["back"]));
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="login.aspx.cs" Inherits="cms_login_login" %>

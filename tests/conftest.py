@@ -1,0 +1,40 @@
+"""Shared fixtures: the started site (SITE), a signed-in admin session, the site's SQLite database (WWW)."""
+import os
+import re
+import sqlite3
+
+import pytest
+import requests
+
+SITE = os.environ.get("SITE", "http://127.0.0.1:8090")
+WWW = os.environ.get("WWW", os.path.join(os.path.dirname(__file__), "..", "build", "www"))
+
+
+def login(name="admin", password="admin"):
+    s = requests.Session()
+    s.post(SITE + "/cms_login/login.aspx", data={"name": name, "password": password}, allow_redirects=False)
+    return s
+
+
+def postback(session, path, fields, button):
+    """Posts a Web Forms page back: its hidden state fields, the given fields and the clicked button."""
+    page = session.get(SITE + path).text
+    data = dict(re.findall(r'<input type="hidden" name="(__\w+)" id="\w+" value="([^"]*)"', page))
+    data.update(fields)
+    data[button] = "x"
+    return session.post(SITE + path, data=data)
+
+
+def db(sql, args=()):
+    con = sqlite3.connect(os.path.join(WWW, "App_Data", "cms.db"))
+    try:
+        rows = con.execute(sql, args).fetchall()
+        con.commit()
+        return rows
+    finally:
+        con.close()
+
+
+@pytest.fixture
+def admin():
+    return login()

@@ -1,0 +1,50 @@
+"""Part 002: sign-in, sign-out, administrators."""
+from conftest import SITE, db, login, postback
+
+
+def test_sign_in_and_wrong_password():
+    s = login()
+    assert s.cookies.get("rol") == "administrator" and s.cookies.get("cms_auth")
+    r = login("admin", "wrong")
+    assert r.cookies.get("cms_auth") is None
+
+
+def test_sign_out_then_admin_page_goes_to_login(admin):
+    assert "ContentIDCollection" in admin.get(SITE + "/cms/manager/System/admin_list.aspx").text
+    admin.get(SITE + "/model/backtai/Logout.aspx")
+    r = admin.get(SITE + "/cms/manager/System/admin_list.aspx")
+    assert "/cms_login/Login.html" in r.url
+
+
+def test_add_administrator_and_refusals(admin):
+    page = "/cms/manager/System/admin.aspx"
+    r = postback(admin, page, {"Username": "editor2", "NewPassword": "p1", "ConfirmNewPassword": "p1"}, "Button1")
+    assert "添加成功" in r.text
+    assert db("select a_type, a_islock from g_admin where a_name='editor2'") == [("user", 0)]
+    r = postback(admin, page, {"Username": "editor2", "NewPassword": "p1", "ConfirmNewPassword": "p1"}, "Button1")
+    assert "用户名已存在" in r.text
+    r = postback(admin, page, {"Username": "editor3", "NewPassword": "p1", "ConfirmNewPassword": "p2"}, "Button1")
+    assert "两次输入密码不一致" in r.text and not db("select 1 from g_admin where a_name='editor3'")
+
+
+def test_list_and_delete_administrators(admin):
+    page = "/cms/manager/System/admin_list.aspx"
+    db("delete from g_admin where a_name<>'admin'")
+    r = postback(admin, page, {"ContentIDCollection": "1"}, "btnDel")
+    assert "请确保有一个以上的管理员" in r.text and db("select count(*) from g_admin") == [(1,)]
+    db("insert into g_admin(a_name,a_password,a_islock,a_type) values('gone','x',1,'user')")
+    gone = db("select a_id from g_admin where a_name='gone'")[0][0]
+    r = admin.get(SITE + page)
+    assert "gone" in r.text and "锁定" in r.text
+    assert "没有选择任何项" in postback(admin, page, {}, "btnDel").text
+    postback(admin, page, {"ContentIDCollection": str(gone)}, "btnDel")
+    assert not db("select 1 from g_admin where a_id=?", (gone,))
+
+
+def test_change_password_then_sign_in(admin):
+    db("insert into g_admin(a_name,a_password,a_islock,a_type) values('pwuser','x',0,'user')")
+    uid = db("select a_id from g_admin where a_name='pwuser'")[0][0]
+    page = "/cms/manager/System/ChangePwd.aspx?id=%d&name=pwuser" % uid
+    r = postback(admin, page, {"NewPassword": "newpw", "ConfirmNewPassword": "newpw"}, "Button1")
+    assert "修改成功" in r.text
+    assert login("pwuser", "newpw").cookies.get("rol") == "user"
