@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # bash site.sh build|start|stop|test — builds the web root in build/www, serves it on 127.0.0.1:$PORT
 # (nginx -> fastcgi-mono-server4) with the stand-ins of stubs/, runs the tests, stops what it started.
+# WITH_TESTS=1 also puts the test pages of tests/site/ into the web root (as "test" does).
 set -u
 cd "$(dirname "$0")"
 PORT=${PORT:-8090}; FCGI=$((PORT + 1)); STUB=$((PORT + 2))
@@ -10,6 +11,7 @@ build() {
   rm -rf "$WWW"; mkdir -p "$WWW" "$RUN/tmp"; chmod 777 "$RUN/tmp"
   for d in [0-9][0-9][0-9]_*/src; do cp -r "$d"/. "$WWW"/; done
   cp stubs/OleDb.cs "$WWW/App_Code/"
+  [ -n "${WITH_TESTS:-}" ] && [ -d tests/site ] && cp -r tests/site "$WWW/tests"
   sed -i "s/127.0.0.1:8092/127.0.0.1:$STUB/" "$WWW/web.config"
   sqlite3 "$WWW/App_Data/cms.db" < 001_AppCode/src/App_Data/cms.sql || exit 1
 }
@@ -59,6 +61,6 @@ case "${1:-}" in
   build) build ;;
   start) build; start ;;
   stop) stop ;;
-  test) build; start; SITE="http://127.0.0.1:$PORT" WWW="$WWW" python3 -m pytest -q tests; rc=$?; stop; exit $rc ;;
+  test) WITH_TESTS=1 build; start; SITE="http://127.0.0.1:$PORT" WWW="$WWW" python3 -m pytest -q tests; rc=$?; stop; exit $rc ;;
   *) echo "usage: bash site.sh build|start|stop|test"; exit 2 ;;
 esac

@@ -31,3 +31,13 @@ CREATE TABLE g_weixin_material(m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_type TE
 CREATE TABLE g_weixin_welcome(f_id INTEGER PRIMARY KEY AUTOINCREMENT, f_uid TEXT, f_text TEXT);
 CREATE TABLE g_weixin_user(u_id INTEGER PRIMARY KEY AUTOINCREMENT, u_openid TEXT, u_nickname TEXT, u_headimgurl TEXT DEFAULT '', u_groupid INTEGER DEFAULT 0, u_Location_X TEXT DEFAULT '', u_Location_Y TEXT DEFAULT '', u_updatetime TEXT DEFAULT '');
 CREATE TABLE g_weixin_log(l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_text TEXT, l_time TEXT);
+
+-- ==== seed: issue 3 — menus, site config, static pages, front content ====
+
+-- ==== seed: issue 4 — content tables and field models ====
+
+-- ==== seed: issue 5 — WeChat account, replies, material, followers ====
+
+-- ==== seed: issue 6 — WeChat admin: accounts, welcome texts, reply rules, material ====
+
+-- ==== tables and seed: issue 7 — WeChat admin: menus, mobile pages, groups ====
