@@ -5,7 +5,7 @@ using System.Data.OleDb;
 
 /// <summary>
 /// 通用保存页（cms/manager/System/save.aspx）：table 表名，back 返回的列表地址；
-/// 没有 id 时添加，有 id 时按主键（第一列）修改，带 del 时删除勾选的 id
+/// 没有 id 时添加（同名字段多个值时添加多行），有 id 时按主键（第一列）修改，带 del 时删除勾选的 id
 /// </summary>
 public class g_save : System.Web.UI.Page
 {
@@ -32,19 +32,29 @@ public class g_save : System.Web.UI.Page
         else
         {
             List<string> names = new List<string>();
-            List<OleDbParameter> para = new List<OleDbParameter>();
+            int rows = 1;
             foreach (string name in Request.Form.AllKeys)
             {
                 if (name != null && name != key && dt.Columns.Contains(name))
                 {
                     names.Add(name);
-                    para.Add(new OleDbParameter("@" + name, Request.Form[name]));
+                    rows = Math.Max(rows, Request.Form.GetValues(name).Length);
                 }
             }
-            if (!Main.isNumber(id))
-                guandongren.MakehtmlSQL.ExecuteSql("insert into " + table + "(" + string.Join(",", names.ToArray()) + ") values(@" + string.Join(",@", names.ToArray()) + ")", para.ToArray());
-            else
-                guandongren.MakehtmlSQL.ExecuteSql("update " + table + " set " + string.Join(",", names.ConvertAll(n => n + "=@" + n).ToArray()) + " where " + key + "=" + id, para.ToArray());
+            //同名字段提交多个值时（添加多条），每个值添加一行
+            for (int r = 0; r < (Main.isNumber(id) ? 1 : rows); r++)
+            {
+                List<OleDbParameter> para = new List<OleDbParameter>();
+                foreach (string name in names)
+                {
+                    string[] v = Request.Form.GetValues(name);
+                    para.Add(new OleDbParameter("@" + name, v.Length > 1 ? (r < v.Length ? v[r] : "") : v[0]));
+                }
+                if (!Main.isNumber(id))
+                    guandongren.MakehtmlSQL.ExecuteSql("insert into " + table + "(" + string.Join(",", names.ToArray()) + ") values(@" + string.Join(",@", names.ToArray()) + ")", para.ToArray());
+                else
+                    guandongren.MakehtmlSQL.ExecuteSql("update " + table + " set " + string.Join(",", names.ConvertAll(n => n + "=@" + n).ToArray()) + " where " + key + "=" + id, para.ToArray());
+            }
         }
         Response.Write(Main.alert_text(2, "操作成功！", Request.Form["back"]));
     }

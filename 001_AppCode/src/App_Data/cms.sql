@@ -34,6 +34,8 @@ CREATE TABLE g_weixin_log(l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_text TEXT, l
 
 -- ==== seed: issue 3 — menus, site config, static pages, front content ====
 
+-- ---- issue 3: static pages (g_makehtml) ----
+
 -- ==== seed: issue 4 — content tables and field models ====
 
 -- ==== seed: issue 5 — WeChat account, replies, material, followers ====
