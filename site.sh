@@ -61,6 +61,6 @@ case "${1:-}" in
   build) build ;;
   start) build; start ;;
   stop) stop ;;
-  test) WITH_TESTS=1 build; start; SITE="http://127.0.0.1:$PORT" WWW="$WWW" python3 -m pytest -q tests; rc=$?; stop; exit $rc ;;
+  test) WITH_TESTS=1 build; start; SITE="http://127.0.0.1:$PORT" WWW="$WWW" "${PYTHON:-python3}" -m pytest -q tests; rc=$?; stop; exit $rc ;;
   *) echo "usage: bash site.sh build|start|stop|test"; exit 2 ;;
 esac
