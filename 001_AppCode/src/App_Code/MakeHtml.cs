@@ -46,7 +46,7 @@ namespace guandongren
         public void Make_page(string template, string file, string tags, string values)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, Get_html(template, tags, values), Encoding.UTF8);
+            File.WriteAllText(file, Get_html(template, tags, values), new UTF8Encoding(false));
         }
 
         private string Parse(string path, string tags, string values, int page, string url)
