@@ -48,3 +48,23 @@ def test_change_password_then_sign_in(admin):
     r = postback(admin, page, {"NewPassword": "newpw", "ConfirmNewPassword": "newpw"}, "Button1")
     assert "修改成功" in r.text
     assert login("pwuser", "newpw").cookies.get("rol") == "user"
+
+
+def test_main_page_menus_by_role(admin):
+    page = SITE + "/model/manage/Main/index.aspx"
+    text = admin.get(page).text
+    urls = db("select c.m_url from g_menu c join g_menu p on c.m_classid=p.m_id where c.m_model=0 and c.m_isShow=1"
+              " and p.m_classid=0 and p.m_model=0 and p.m_isShow=1")
+    assert "/manager/g_setting.aspx" in text and all('"%s"' % u in text for (u,) in urls)
+    db("insert into g_admin(a_name,a_password,a_islock,a_type) values('menuuser','21232F297A57A5A743894A0E4A801FC3',0,'user')")
+    db("insert into g_menu(m_classid,m_name,m_user,m_sys) values(0,'mu_top','menuuser',1)")
+    top = db("select max(m_id) from g_menu")[0][0]
+    for url, user, sys in (("/mu/open", "menuuser", 1), ("/mu/closed", "menuuser", 0), ("/mu/other", "someone", 1)):
+        db("insert into g_menu(m_classid,m_name,m_url,m_user,m_sys) values(?,'mu',?,?,?)", (top, url, user, sys))
+    try:
+        text = login("menuuser", "admin").get(page).text
+        assert "mu_top" in text and "/mu/open" in text
+        assert "/mu/closed" not in text and "/mu/other" not in text and "admin_list.aspx" not in text
+    finally:
+        db("delete from g_menu where m_id>=?", (top,))
+        db("delete from g_admin where a_name='menuuser'")

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using guandongren;
-using GlobalsTools;
 
 public partial class _Default : System.Web.UI.Page 
 {

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using guandongren;
-using GlobalsTools;
 
 
 public partial class index : System.Web.UI.Page

@@ -22,7 +22,7 @@ public partial class Main_index : System.Web.UI.Page
                 {
                     where = "and m_user like '%" + ("" + Request.Cookies["admin"].Value).Replace("'", "''") + "%' and m_sys = 1";
                 }
-                menulistn += " { \"menuid\": \"0\", \"icon\": \"icon-sys\", \"menuname\": \"数据库配置\",\"menus\": [{ \"menuname\": \"模板配置\", \"icon\": \"icon-log\", \"url\": \"../model/g_setting.aspx\" }]},";
+                menulistn += " { \"menuid\": \"0\", \"icon\": \"icon-sys\", \"menuname\": \"数据库配置\",\"menus\": [{ \"menuname\": \"模板配置\", \"icon\": \"icon-log\", \"url\": \"/manager/g_setting.aspx\" }]},";
             }
             where += " and m_isShow=1 ";
             //判断用户权限

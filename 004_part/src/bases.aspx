@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="bases.aspx.cs" Inherits="bases" %>

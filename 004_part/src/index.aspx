@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="index.aspx.cs" Inherits="index" %>
