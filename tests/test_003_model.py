@@ -1,7 +1,11 @@
-"""Part 003: site settings."""
+"""Part 003: site settings, content tables, content."""
+import html
 import os
+import re
 
-from conftest import SITE, WWW, postback
+import pytest
+
+from conftest import SITE, WWW, db, login, postback
 
 
 def test_read_and_save_settings(admin):
@@ -18,3 +22,60 @@ def test_read_and_save_settings(admin):
         assert 'value="~/template2/"' in admin.get(SITE + page).text
     finally:
         postback(admin, page, fields, "Button1")
+
+
+def submit(s, path, **fields):
+    """Posts the save form an admin view renders, with its own fields changed by fields."""
+    page = s.get(SITE + path).text
+    form = page[page.index('action="/cms/manager/System/save.aspx"'):]
+    data = {}
+    for tag in re.findall(r"<input[^>]*>", form):
+        a = dict(re.findall(r'(\w+)="([^"]*)"', tag))
+        if "name" in a and a.get("type") not in ("submit", "checkbox"):
+            data[a["name"]] = html.unescape(a.get("value", ""))
+    data.update((k, html.unescape(v)) for k, v in re.findall(r'<textarea name="(\w+)">([^<]*)<', form))
+    data.update(fields)
+    return s.post(SITE + "/cms/manager/System/save.aspx", data=data)
+
+
+def test_content_tables_list_add_update(admin):
+    db("delete from g_table where t_tablename like 'pg_%'")
+    db("insert into g_table(t_name,t_tablename,t_template) values " + ",".join("('t','pg_%dq','g_news')" % i for i in range(11)))
+    page2 = admin.get(SITE + "/model/g_table.aspx?page=2").text
+    assert "pg_0q" in page2 and "pg_10q" not in page2 and "g_model.aspx?t=pg_0q" in page2 and "g_web.aspx?t=pg_0q" in page2
+    assert "操作成功" in submit(admin, "/model/g_table_add.aspx", t_name="表", t_tablename="pg_new", t_template="g_news").text
+    tid = db("select t_id from g_table where t_tablename='pg_new'")[0][0]
+    submit(admin, "/model/g_table_upd.aspx?id=%d" % tid, t_template="g_base")
+    assert db("select t_name, t_template from g_table where t_id=?", (tid,)) == [("表", "g_base")]
+
+
+@pytest.mark.parametrize("t,p,title", [("g_news", "n", "n_title"), ("g_product", "p", "p_name")])
+def test_content_list_paged_and_searched(admin, t, p, title):
+    db("delete from %s where %s like 'q%%q'" % (t, title))
+    db("insert into %s(%s_classid,%s) values " % (t, p, title) + ",".join("(%d,'q%dq')" % (70 + i % 2, i) for i in range(11)))
+    web = SITE + "/model/g_web.aspx?t=" + t
+    r = admin.get(web + "&page=2").text
+    assert "q0q" in r and "q10q" not in r
+    r = admin.post(web, data={"s_class": "71", "s_title": ""}).text
+    assert "q9q" in r and "q8q" not in r
+    r = admin.post(web, data={"s_class": "", "s_title": "q10"}).text
+    assert "q10q" in r and "q9q" not in r
+
+
+def test_content_base_add_update_and_rights(admin):
+    db("insert into g_base(b_title,b_content) values('单页x','x')")
+    bid = db("select max(b_id) from g_base")[0][0]
+    assert "单页x" in admin.get(SITE + "/model/g_web.aspx?t=g_base&n=%d" % bid).text
+    assert "操作成功" in submit(admin, "/model/g_web_upd.aspx?t=g_base&id=%d&n=%d" % (bid, bid), b_title="单页y").text
+    assert db("select b_title from g_base where b_id=?", (bid,)) == [("单页y",)]
+    db("delete from g_product where p_name='新品'")
+    submit(admin, "/model/g_web_add.aspx?t=g_product&n=5", p_name="新品")
+    assert db("select p_classid from g_product where p_name='新品'") == [(5,)]
+    db("delete from g_admin where a_name='ed4'")
+    db("insert into g_admin(a_name,a_password,a_type) values('ed4','21232F297A57A5A743894A0E4A801FC3','user')")
+    db("insert into g_menu(m_name,m_user,m_sys,m_table,m_level) values('新闻','ed4',1,'g_news',2)")
+    u, deny = login("ed4", "admin"), "对不起，您没有此操作的权限"
+    assert deny not in u.get(SITE + "/model/g_web_add.aspx?t=g_news").text
+    for path in ["/model/g_web_upd.aspx?t=g_news&id=1", "/model/g_web.aspx?t=g_product"]:
+        r = u.get(SITE + path).text
+        assert deny in r and "<form" not in r

@@ -43,19 +43,19 @@ public partial class g_web : System.Web.UI.Page
                 break;
             case "g_news":
                 if (n_number)
-                    s_where += "and n_classid=" + n;
+                    s_where += " and n_classid=" + n;
                 if (class_number)
-                    s_where += "and n_classid=" + s_class;
+                    s_where += " and n_classid=" + s_class;
                 if (!String.IsNullOrEmpty(s_title))
-                    s_where += "and n_title like '%" + s_title.Replace("'", "''") + "%'";
+                    s_where += " and n_title like '%" + s_title.Replace("'", "''") + "%'";
                 break;
             case "g_product":
                 if (n_number)
-                    s_where += "and p_classid=" + n;
+                    s_where += " and p_classid=" + n;
                 if (class_number)
-                    s_where += "and p_classid=" + s_class;
+                    s_where += " and p_classid=" + s_class;
                 if (!String.IsNullOrEmpty(s_title))
-                    s_where += "and p_name like '%" + s_title.Replace("'", "''") + "%'";
+                    s_where += " and p_name like '%" + s_title.Replace("'", "''") + "%'";
                 break;
             default:
                 break;

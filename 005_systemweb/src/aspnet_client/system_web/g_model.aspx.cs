@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Web.Profile;
-using belnovel;
 public partial class g_model : System.Web.UI.Page
 {
     //生成静态HTML

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="g_model.aspx.cs" Inherits="g_model" %>
