@@ -48,14 +48,33 @@ namespace System.Data.OleDb
         }
         public int ExecuteNonQuery() { return Prepared().ExecuteNonQuery(); }
         public object ExecuteScalar() { return Prepared().ExecuteScalar(); }
-        public OleDbDataReader ExecuteReader(CommandBehavior behavior) { return new OleDbDataReader(Prepared().ExecuteReader(behavior)); }
+        // Rows are read at once and the connection closed (CloseConnection), so a reader that the caller
+        // leaves open holds no SQLite lock; Jet does not lock the file for readers either.
+        public OleDbDataReader ExecuteReader(CommandBehavior behavior)
+        {
+            DataTable t = new DataTable();
+            using (SqliteDataReader r = Prepared().ExecuteReader())
+            {
+                for (int i = 0; i < r.FieldCount; i++)
+                    t.Columns.Add(r.GetName(i), typeof(object));
+                object[] values = new object[r.FieldCount];
+                while (r.Read())
+                {
+                    r.GetValues(values);
+                    t.Rows.Add(values);
+                }
+            }
+            if (behavior == CommandBehavior.CloseConnection)
+                inner.Connection.Close();
+            return new OleDbDataReader(t.CreateDataReader());
+        }
         public void Dispose() { inner.Dispose(); }
     }
 
     public class OleDbDataReader
     {
-        SqliteDataReader inner;
-        internal OleDbDataReader(SqliteDataReader reader) { inner = reader; }
+        DataTableReader inner;
+        internal OleDbDataReader(DataTableReader reader) { inner = reader; }
         public bool Read() { return inner.Read(); }
         public object this[string name] { get { return inner[name]; } }
         public object this[int i] { get { return inner[i]; } }
