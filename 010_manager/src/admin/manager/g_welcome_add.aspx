@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="g_welcome_add.aspx.cs" Inherits="cms_manager_g_welcome_add" %>
