@@ -55,20 +55,20 @@ public partial class cms_manager_weixin_g_product : System.Web.UI.Page
                 break;
             case "reply_addnewslocal":
                 filename = "weixin_reply_addnewslocal.html";
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "", pageid, "g_product.aspx?t=reply_addnews&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "", pageid, "g_product.aspx?t=reply_addnewslocal&page="));
                 break;
             case "reply_upd":
                 filename = "weixin_reply_upd.html";
                 Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[rid]", id));
                 break;
             case "sendmessage_t":
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendtext.html", "", pageid, "g_product.aspx?t=sendmessage&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendtext.html", "", pageid, "g_product.aspx?t=sendmessage_t&page="));
                 break;
             case "sendmessage_m":
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendmedia.html", "", pageid, "g_product.aspx?t=sendmessage&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendmedia.html", "", pageid, "g_product.aspx?t=sendmessage_m&page="));
                 break;
             case "sendmessage_r":
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendmsg.html", "", pageid, "g_product.aspx?t=sendmessage&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendmsg.html", "", pageid, "g_product.aspx?t=sendmessage_r&page="));
                 break;
             case "analysis":
                 filename = "weixin_analysis.html";
