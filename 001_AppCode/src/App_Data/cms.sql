@@ -33,13 +33,76 @@ CREATE TABLE g_weixin_user(u_id INTEGER PRIMARY KEY AUTOINCREMENT, u_openid TEXT
 CREATE TABLE g_weixin_log(l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_text TEXT, l_time TEXT);
 
 -- ==== seed: issue 3 — menus, site config, static pages, front content ====
+INSERT INTO g_menu(m_id,m_classid,m_name,m_url,m_order,m_sys,m_table,m_level) VALUES
+(1,0,'系统管理','',1,0,'',0),
+(2,0,'静态页面','',2,0,'',0),
+(3,0,'模板文件','',3,0,'',0),
+(4,0,'内容表','',4,0,'',0),
+(5,0,'内容管理','',5,1,'',0),
+(6,0,'微信管理','',6,0,'',0),
+(10,1,'管理员列表','/cms/manager/System/admin_list.aspx',1,0,'',0),
+(11,1,'添加管理员','/cms/manager/System/admin.aspx',2,0,'',0),
+(12,1,'后台菜单','/data_htm/cms/manager/G_Config/g_menu.aspx',3,0,'',0),
+(13,1,'退出登录','/model/backtai/Logout.aspx',4,0,'',0),
+(20,2,'单页面','/cms/manager/make_html/m_default.aspx',1,0,'',0),
+(21,2,'绑定表的页面','/cms/manager/make_html/m_bind.aspx',2,0,'',0),
+(22,2,'添加单页面','/cms/manager/make_html/M_add.aspx',3,0,'',0),
+(23,2,'添加绑定页面','/cms/manager/make_html/M_dadd.aspx',4,0,'',0),
+(30,3,'前台模板','/_files/files/g_files.aspx?u=/template/',1,0,'',0),
+(31,3,'后台模板','/_files/files/g_files.aspx?u=/cms_manager/template/',2,0,'',0),
+(40,4,'内容表','/model/g_table.aspx',1,0,'',0),
+(41,4,'新闻字段','/aspnet_client/system_web/g_model.aspx?t=g_news',2,0,'',0),
+(50,5,'新闻','/model/g_web.aspx?t=g_news',1,1,'g_news',3),
+(51,5,'产品','/model/g_web.aspx?t=g_product',2,1,'g_product',3),
+(60,6,'公众号','/admin/manager/weixin/g_account.aspx',1,0,'',0),
+(61,6,'欢迎语','/admin/manager/weixin/g_welcome.aspx',2,0,'',0),
+(62,6,'自动回复','/admin/manager/weixin/g_product.aspx?t=reply',3,0,'',0),
+(63,6,'素材','/admin/manager/weixin/g_material.aspx',4,0,'',0),
+(64,6,'自定义菜单','/admin/manager/weixin/g_menu.aspx',5,0,'',0),
+(65,6,'手机网站','/admin/manager/weixin/g_product.aspx?t=mobileweb',6,0,'',0),
+(66,6,'关注用户','/admin/manager/weixin/g_user.aspx?t=weixin_user',7,0,'',0),
+(67,6,'用户分组','/admin/manager/weixin/g_user.aspx?t=weixin_usergroup',8,0,'',0),
+(68,6,'收到的消息','/admin/manager/weixin/g_receive.aspx',9,0,'',0),
+(69,6,'收到的事件','/admin/manager/weixin/g_receive.aspx?pagename=weixin_receive_event',10,0,'',0),
+(70,6,'日志','/admin/manager/weixin/g_log.aspx',11,0,'',0),
+(71,6,'群发文本','/admin/manager/weixin/g_product.aspx?t=sendmessage_t',12,0,'',0),
+(72,6,'群发图文','/admin/manager/weixin/g_product.aspx?t=sendmessage_m',13,0,'',0),
+(73,6,'群发记录','/admin/manager/weixin/g_product.aspx?t=sendmessage_r',14,0,'',0),
+(74,6,'统计','/admin/manager/weixin/g_product.aspx?t=analysis',15,0,'',0),
+(75,6,'二维码','/admin/manager/weixin/g_ticket_add.aspx',16,0,'',0);
+-- m_model 1：按 g_base 的行生成菜单（m_name 为字段名，m_url 中的字段名换成该行的值）
+INSERT INTO g_menu(m_id,m_classid,m_model,m_name,m_url,m_sys,m_table,m_level) VALUES(90,5,1,'b_title','/model/g_web.aspx?t=g_base&n=b_id',1,'g_base',3);
+INSERT INTO g_config(c_name,c_tel,c_open,c_task) VALUES('关东人网站','0411-88886666','是',0);
+INSERT INTO g_news(n_classid,n_title,n_content,n_time) VALUES(1,'网站开通','本站今天开通。','2015/01/05'),(1,'新品上市','三款新品上市。','2015/02/10'),(2,'行业动态','行业新闻一则。','2015/03/15');
+INSERT INTO g_product(p_classid,p_name,p_content,p_price) VALUES(1,'大米','东北大米。','50'),(1,'木耳','长白山木耳。','80'),(2,'人参','长白山人参。','300');
+INSERT INTO g_base(b_id,b_title,b_content) VALUES(1,'关于我们','关东人网站介绍。'),(2,'联系我们','电话 0411-88886666。');
 
 -- ---- issue 3: static pages (g_makehtml) ----
+INSERT INTO g_makehtml(m_name,m_table,m_where,m_template,m_makeUrl) VALUES('新闻列表','','','cms_manager/make/news_list.html','html/news.html');
+INSERT INTO g_makehtml(m_name,m_table,m_where,m_template,m_makeUrl) VALUES('新闻内容页','g_news','order by n_id','cms_manager/make/news_show.html','html/news_@.html');
 
 -- ==== seed: issue 4 — content tables and field models ====
+INSERT INTO g_table(t_name,t_tablename,t_template) VALUES('新闻','g_news','g_news'),('产品','g_product','g_product'),('单页','g_base','g_base'),('网站配置','g_config','g_config');
+INSERT INTO g_model(m_table,m_name,m_itemName,m_type,m_order) VALUES('g_news','分类','n_classid','text',1),('g_news','标题','n_title','text',2),('g_news','内容','n_content','textarea',3),('g_news','时间','n_time','text',4),
+('g_product','分类','p_classid','text',1),('g_product','名称','p_name','text',2),('g_product','内容','p_content','textarea',3),('g_product','价格','p_price','text',4),
+('g_base','标题','b_title','text',1),('g_base','内容','b_content','textarea',2);
 
 -- ==== seed: issue 5 — WeChat account, replies, material, followers ====
+INSERT INTO g_weixin_setting(w_uid,w_name,w_token,w_check,w_appid,w_appsecret,w_baiduserver_ak) VALUES('admin','示例公众号','wxtoken2015',0,'wx_appid','wx_secret','baidu_ak');
+INSERT INTO g_weixin_welcome(f_uid,f_text) VALUES('admin','欢迎关注！回复“电话”查看联系方式，回复“新闻”看最新消息。');
+INSERT INTO g_weixin_material(m_name,m_des,m_url,m_content_source_url,m_uid) VALUES('公司简介','我们是谁','/upload/about.jpg','http://example.com/about.html','admin');
+INSERT INTO g_weixin_material(m_name,m_des,m_url,m_content_source_url,m_uid) VALUES('最新活动','本月活动','/upload/news.jpg','http://example.com/news.html','admin');
+INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_reply) VALUES('电话,联系','text','<@网站名称>电话：<@联系电话>，最新图文：<#g_weixin_material@m_name@m_id=2>');
+INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_mediaid) VALUES('新闻','news','1,2');
+INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_reply,r_key) VALUES('关于','text','<@网站名称>，用心服务每一位客户。','V1001_ABOUT');
+INSERT INTO g_weixin_user(u_openid,u_nickname) VALUES('oFollower0001','小张');
+INSERT INTO g_model(m_table,m_name,m_itemName) VALUES('g_config','网站名称','c_name');
+INSERT INTO g_model(m_table,m_name,m_itemName) VALUES('g_config','联系电话','c_tel');
 
 -- ==== seed: issue 6 — WeChat admin: accounts, welcome texts, reply rules, material ====
 
 -- ==== tables and seed: issue 7 — WeChat admin: menus, mobile pages, groups ====
+-- 自定义菜单不另建表：一个菜单项就是 g_weixin_reply 中 r_key 不为空的一行（r_keyword 菜单名，r_key 点击的 key，r_reply 回复，r_enable=0 不参与关键词匹配）
+-- 手机页面、用户分组（g_weixin_user.u_groupid 为 g_id，0 为未分组）
+CREATE TABLE g_weixin_mobileweb(p_id INTEGER PRIMARY KEY AUTOINCREMENT, p_name TEXT, p_content TEXT);
+CREATE TABLE g_weixin_usergroup(g_id INTEGER PRIMARY KEY AUTOINCREMENT, g_name TEXT);

@@ -23,7 +23,7 @@ public partial class weixin_Default : System.Web.UI.Page
             object _token = guandongren.MakehtmlSQL.Query_object("select w_token from g_weixin_setting where w_check=0 and w_uid = '" + uid.Replace("'", "''") + "'");
             if (_token != null)
             {
-                string name = _token.ToString();
+                WeiXinCommon.Token = _token.ToString();
             }
 
             WeiXinCommon.EchoPass();
@@ -31,7 +31,7 @@ public partial class weixin_Default : System.Web.UI.Page
             //把XML解析成RequestMessage对象
             ReplyMessage replyMessage;
             string mess = "<xml><ToUserName><![CDATA[gh_000000000000]]></ToUserName>\r\n<FromUserName><![CDATA[OPENID_PLACEHOLDER]]></FromUserName>\r\n<CreateTime>1427542998</CreateTime>\r\n<MsgType><![CDATA[text]]></MsgType>\r\n<Content><![CDATA[欢迎]]></Content>\r\n<MsgId>6131250490248034511</MsgId>\r\n</xml>";
-            Message requestMessage = WeiXinCommon.GetRequestMessage(mess);
+            Message requestMessage = WeiXinCommon.GetRequestMessage(Get_request());
             if (requestMessage != null)
             {
                 replyMessage = new ReplyMessage();

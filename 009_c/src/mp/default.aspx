@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="~/c_/weixinframe.cs" Inherits="weixin_Default" %>
