@@ -97,7 +97,7 @@ def test_send_analysis_and_ticket_views(admin):
     assert "/mp/?u=admin" in t and "TICKET7" in t
 
 
-def test_menus_list_add_update_and_click(admin):  # last: the endpoint leaves a reader open
+def test_menus_list_add_update_and_click(admin):
     assert "操作成功" in submit(admin, "g_product.aspx?t=weixin_menu_add", r_keyword="Menu7", r_key="K7", r_reply="一版")
     rid = db("select r_id from g_weixin_reply where r_key='K7'")[0][0]
     assert "Menu7" in admin.get(W + "g_menu.aspx").text and "K7" in admin.get(W + "g_product.aspx?t=weixin_menu").text
