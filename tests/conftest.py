@@ -1,7 +1,9 @@
 """Shared fixtures: the started site (SITE), a signed-in admin session, the site's SQLite database (WWW)."""
+import html
 import os
 import re
 import sqlite3
+from urllib.parse import urljoin
 
 import pytest
 import requests
@@ -23,6 +25,21 @@ def postback(session, path, fields, button):
     data.update(fields)
     data[button] = "x"
     return session.post(SITE + path, data=data)
+
+
+def submit(session, path, has="", **fields):
+    """Posts the first form of a page (the first one holding `has`) as a browser does: its own inputs and
+    textareas, buttons and boxes left out, changed by fields."""
+    url = urljoin(SITE + "/", path)
+    form = next(f for f in session.get(url).text.split("<form")[1:] if has in f)
+    data = {}
+    for tag in re.findall(r"<input[^>]*>", form):
+        a = dict(re.findall(r'(\w+)="([^"]*)"', tag))
+        if "name" in a and a.get("type") not in ("submit", "checkbox", "radio"):
+            data[a["name"]] = html.unescape(a.get("value", ""))
+    data.update((k, html.unescape(v)) for k, v in re.findall(r'<textarea name="(\w+)"[^>]*>([^<]*)<', form))
+    data.update(fields)
+    return session.post(urljoin(url, html.unescape(re.search(r'action="([^"]*)"', form).group(1))), data=data)
 
 
 def db(sql, args=()):

@@ -1,11 +1,9 @@
 """Part 003: site settings, content tables, content."""
-import html
 import os
-import re
 
 import pytest
 
-from conftest import SITE, WWW, db, login, postback
+from conftest import SITE, WWW, db, login, postback, submit
 
 
 def test_read_and_save_settings(admin):
@@ -22,20 +20,6 @@ def test_read_and_save_settings(admin):
         assert 'value="~/template2/"' in admin.get(SITE + page).text
     finally:
         postback(admin, page, fields, "Button1")
-
-
-def submit(s, path, **fields):
-    """Posts the save form an admin view renders, with its own fields changed by fields."""
-    page = s.get(SITE + path).text
-    form = page[page.index('action="/cms/manager/System/save.aspx"'):]
-    data = {}
-    for tag in re.findall(r"<input[^>]*>", form):
-        a = dict(re.findall(r'(\w+)="([^"]*)"', tag))
-        if "name" in a and a.get("type") not in ("submit", "checkbox"):
-            data[a["name"]] = html.unescape(a.get("value", ""))
-    data.update((k, html.unescape(v)) for k, v in re.findall(r'<textarea name="(\w+)">([^<]*)<', form))
-    data.update(fields)
-    return s.post(SITE + "/cms/manager/System/save.aspx", data=data)
 
 
 def test_content_tables_list_add_update(admin):

@@ -1,6 +1,5 @@
 """Part 005: field models of a content table."""
-from conftest import SITE, db
-from test_003_model import submit
+from conftest import SITE, db, submit
 
 
 def test_field_models_list_add_update_view(admin):

@@ -3,7 +3,7 @@ import os
 import re
 import shutil
 
-from conftest import SITE, WWW, db
+from conftest import SITE, WWW, db, submit
 
 M = SITE + "/cms/manager/make_html/"
 
@@ -17,15 +17,12 @@ def new(table, where, url):
 def test_add_update_and_lists(admin):
     db("delete from g_makehtml where m_name like 't6%'")
     for add, upd, lst, other in (("M_add", "M_update", "m_default", "m_bind"), ("M_dadd", "M_dupdate", "m_bind", "m_default")):
-        page = admin.get(M + add + ".aspx").text
-        data = dict(re.findall(r'type="hidden" name="(\w+)" value="([^"]*)"', page))
-        data.update((n, "t6" + add) for n in re.findall(r'name="(m_\w+)"', page))
-        assert "操作成功" in admin.post(M + "../System/save.aspx", data=data).text
+        names = re.findall(r'name="(m_\w+)"', admin.get(M + add + ".aspx").text)
+        assert "操作成功" in submit(admin, M + add + ".aspx", **{n: "t6" + add for n in names}).text
         mid = db("select max(m_id) from g_makehtml")[0][0]
-        page = admin.get(M + "%s.aspx?id=%d" % (upd, mid)).text
-        data = dict(re.findall(r'type="hidden" name="(\w+)" value="([^"]*)"', page), m_name="t6" + upd)
-        assert data["id"] == str(mid) and 'value="t6%s"' % add in page
-        admin.post(M + "../System/save.aspx", data=data)
+        assert 'value="t6%s"' % add in admin.get(M + "%s.aspx?id=%d" % (upd, mid)).text
+        submit(admin, M + "%s.aspx?id=%d" % (upd, mid), m_name="t6" + upd)
+        assert db("select m_name from g_makehtml where m_id=?", (mid,)) == [("t6" + upd,)]
         assert "t6" + upd in admin.get(M + lst + ".aspx").text and "t6" + upd not in admin.get(M + other + ".aspx").text
     for i in range(10):
         new("", "", "x")

@@ -1,16 +1,7 @@
 """Part 007: admin menus."""
-import re
-
-from conftest import SITE, db
+from conftest import SITE, db, submit
 
 PAGE = SITE + "/data_htm/cms/manager/G_Config/"
-SAVE = SITE + "/cms/manager/System/save.aspx"
-
-
-def form(html):
-    """The inputs of the page's form as posted by a browser (no submit buttons)."""
-    attrs = [dict(re.findall(r'(\w+)="([^"]*)"', a)) for a in re.findall(r"<input ([^>]*)>", html)]
-    return {a["name"]: a.get("value", "") for a in attrs if a.get("type") != "submit" and "name" in a}
 
 
 def test_menu_list_pages(admin):
@@ -27,18 +18,12 @@ def test_menu_list_pages(admin):
 
 
 def test_menu_add_update_delete(admin):
-    fields = form(admin.get(PAGE + "g_menu_add.aspx").text)
-    fields.update(m_classid="1", m_name="add_test", m_url="/a.aspx", m_user="ed", m_sys="1", m_table="g_news", m_level="2")
-    assert "操作成功" in admin.post(SAVE, data=fields).text
+    r = submit(admin, PAGE + "g_menu_add.aspx", m_classid="1", m_name="add_test", m_url="/a.aspx", m_user="ed", m_sys="1", m_table="g_news", m_level="2")
+    assert "操作成功" in r.text
     mid, = db("select m_id from g_menu where m_name='add_test'")[0]
-    fields = form(admin.get(PAGE + "g_menu_upd.aspx?id=%d" % mid).text)
-    assert fields["id"] == str(mid) and fields["m_url"] == "/a.aspx"
-    fields.update(m_name="upd_test")
-    assert "操作成功" in admin.post(SAVE, data=fields).text
+    assert "操作成功" in submit(admin, PAGE + "g_menu_upd.aspx?id=%d" % mid, m_name="upd_test").text
     assert db("select m_classid,m_name,m_url,m_user,m_sys,m_table,m_level from g_menu where m_id=?", (mid,)) == \
         [(1, "upd_test", "/a.aspx", "ed", 1, "g_news", 2)]
-    fields = form(admin.get(PAGE + "g_menu.aspx").text)
-    fields.pop("id")
-    assert "没有选择任何项" in admin.post(SAVE, data=dict(fields, **{"del": "x"})).text
-    assert "操作成功" in admin.post(SAVE, data=dict(fields, id=str(mid), **{"del": "x"})).text
+    assert "没有选择任何项" in submit(admin, PAGE + "g_menu.aspx", **{"del": "x"}).text
+    assert "操作成功" in submit(admin, PAGE + "g_menu.aspx", id=str(mid), **{"del": "x"}).text
     assert not db("select 1 from g_menu where m_id=?", (mid,))

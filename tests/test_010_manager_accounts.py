@@ -2,7 +2,7 @@
 import re
 
 import requests
-from conftest import SITE, db
+from conftest import SITE, db, submit
 
 W = "/admin/manager/weixin/"
 R = W + "g_product.aspx?t="
@@ -14,14 +14,6 @@ def get(s, path):
     return s.get(SITE + path).text
 
 
-def send(s, path, f):
-    """Posts the page's form: its own inputs and the given fields."""
-    form = re.findall(r"<form.*?</form>", get(s, path), re.S)[0]
-    data = dict(re.findall(r'<input (?:type="hidden" )?name="(\w+)" value="([^"]*)"', form))
-    data.update(f)
-    return s.post(SITE + re.search(r'action="([^"]+)"', form).group(1), data=data)
-
-
 def mp(body, n):
     xml = "<xml><ToUserName>gh</ToUserName><FromUserName>u1</FromUserName><CreateTime>1</CreateTime>%s<MsgId>%d</MsgId></xml>"
     return requests.post(SITE + "/mp/?u=admin", (xml % (body, n)).encode()).text
@@ -30,21 +22,21 @@ def mp(body, n):
 def test_accounts(admin):
     db("delete from g_weixin_setting where w_name like 'acc6%'")
     assert U in get(admin, W + "g_follow_add.aspx")
-    assert "操作成功" in send(admin, W + "g_follow_add.aspx", {"w_name": "acc6", "w_token": "t6"}).text
+    assert "操作成功" in submit(admin, W + "g_follow_add.aspx", w_name="acc6", w_token="t6").text
     wid, uid = db("select w_id, w_uid from g_weixin_setting where w_name='acc6'")[0]
     assert uid == "admin" and "acc6" in get(admin, W + "g_account.aspx")
     upd = W + "g_follow_upd.aspx?id=%d" % wid
     assert U in get(admin, upd)
-    send(admin, upd, {"w_name": "acc6b", "w_token": "t6b"})
+    submit(admin, upd, w_name="acc6b", w_token="t6b")
     assert db("select w_name, w_token from g_weixin_setting where w_id=?", (wid,)) == [("acc6b", "t6b")]
 
 
 def test_welcome_texts_and_subscribe(admin):
     db("delete from g_weixin_welcome")
-    send(admin, "/admin/manager/g_welcome_add.aspx", {"f_text": "hello6"})
+    submit(admin, "/admin/manager/g_welcome_add.aspx", f_text="hello6")
     fid, uid = db("select f_id, f_uid from g_weixin_welcome where f_text='hello6'")[0]
     assert uid == "admin" and "hello6" in get(admin, W + "g_welcome.aspx")
-    send(admin, W + "g_welcome_upd.aspx?id=%d" % fid, {"f_text": "welcome6"})
+    submit(admin, W + "g_welcome_upd.aspx?id=%d" % fid, f_text="welcome6")
     assert "welcome6" in mp("<MsgType>event</MsgType><Event>subscribe</Event>", 0)
 
 
@@ -55,17 +47,17 @@ def test_reply_list_pages_and_delete_ticked(admin):
     ids = [r[0] for r in db("select r_id from g_weixin_reply where r_keyword like 'p6_%'")]
     assert ">p6_0<" not in get(admin, R + "reply")
     assert ">p6_0<" in get(admin, R + "reply&page=2")
-    send(admin, R + "reply", {"id": ids[:2], "del": "删除选中"})
+    submit(admin, R + "reply", **{"id": ids[:2], "del": "删除选中"})
     assert len(db("select 1 from g_weixin_reply where r_keyword like 'p6_%'")) == 9
 
 
 def test_text_rule_add_update_then_endpoint_answers(admin):
     db("delete from g_weixin_reply where r_keyword='kw6a'")
-    send(admin, R + "reply_addtext", {"r_keyword": "kw6a", "r_reply": "ans6a"})
+    submit(admin, R + "reply_addtext", r_keyword="kw6a", r_reply="ans6a")
     rid, kind, on = db("select r_id, r_reply_type, r_enable from g_weixin_reply where r_keyword='kw6a'")[0]
     assert (kind, on) == ("text", 1) and "ans6a" in mp(T % "kw6a", 601)
     assert "ans6a" in get(admin, R + "reply_upd&id=%d" % rid)
-    send(admin, R + "reply_upd&id=%d" % rid, {"r_reply": "ans6b"})
+    submit(admin, R + "reply_upd&id=%d" % rid, r_reply="ans6b")
     assert "ans6b" in mp(T % "say kw6a", 602)
 
 
@@ -79,8 +71,8 @@ def test_media_and_local_news_rules_from_material_pages(admin):
     assert "t=reply_addnewslocal&page=2" in page and ">mat6_0<" not in page
     for t in ("reply_addnewslocal&page=2", "reply_addmedia&page=2"):
         assert 'name="r_mediaid" value="%d"' % first in get(admin, R + t)
-    send(admin, R + "reply_addnewslocal&page=2", {"r_keyword": "nw6n", "r_mediaid": first})
-    send(admin, R + "reply_addmedia&page=2", {"r_keyword": "nw6m", "r_mediaid": first, "r_reply_type": "image"})
+    submit(admin, R + "reply_addnewslocal&page=2", r_keyword="nw6n", r_mediaid=first)
+    submit(admin, R + "reply_addmedia&page=2", r_keyword="nw6m", r_mediaid=first, r_reply_type="image")
     rows = db("select r_reply_type, r_mediaid from g_weixin_reply where r_keyword like 'nw6_' order by r_keyword")
     assert rows == [("image", str(first)), ("newslocal", str(first))]
     assert "mat6_0" in mp(T % "nw6n", 603)
@@ -89,11 +81,11 @@ def test_media_and_local_news_rules_from_material_pages(admin):
 def test_material_add_addmore_update(admin):
     op = W + "g_materia_operate.aspx?operation="
     db("delete from g_weixin_material where m_name like 'x6%'")
-    send(admin, op + "add&type=image", {"m_name": "x6one", "m_des": "d"})
-    send(admin, op + "addmore&type=image", {"m_name": ["x6two", "x6three"], "m_des": ["d2", "d3"]})
+    submit(admin, op + "add&type=image", m_name="x6one", m_des="d")
+    submit(admin, op + "addmore&type=image", m_name=["x6two", "x6three"], m_des=["d2", "d3"])
     rows = db("select m_name, m_type, m_uid from g_weixin_material where m_name like 'x6%' order by m_id")
     assert rows == [(n, "image", "admin") for n in ("x6one", "x6two", "x6three")]
     mid = db("select m_id from g_weixin_material where m_name='x6one'")[0][0]
     assert "x6three" in get(admin, W + "g_material.aspx")
-    send(admin, op + "update&m_id=%d" % mid, {"m_name": "x6uno"})
+    submit(admin, op + "update&m_id=%d" % mid, m_name="x6uno")
     assert db("select m_name, m_des from g_weixin_material where m_id=?", (mid,)) == [("x6uno", "d")]

@@ -4,17 +4,9 @@ import re
 
 import requests
 
-from conftest import SITE, db
+from conftest import SITE, db, submit
 
 W = SITE + "/admin/manager/weixin/"
-
-
-def submit(s, page, has="<", **fields):
-    """Posts the first form of the page holding `has`, with its own values and the given fields."""
-    form = next(f for f in s.get(W + page).text.split("<form")[1:] if has in f)
-    data = {k: html.unescape(v) for k, v in re.findall(r'name="(\w+)" value="([^"]*)"', form)}
-    data.update(fields)
-    return s.post(SITE + "/cms/manager/System/save.aspx", data=data).text
 
 
 def two_pages(s, page, newest, oldest):
@@ -30,10 +22,10 @@ def rows(sql, text):
 
 
 def test_mobile_pages_list_add_update(admin):
-    submit(admin, "g_product.aspx?t=mobileweb_add", p_name="Page7", p_content="内容")
+    submit(admin, W + "g_product.aspx?t=mobileweb_add", p_name="Page7", p_content="内容")
     pid = db("select p_id from g_weixin_mobileweb where p_name='Page7'")[0][0]
     assert "Page7" in admin.get(W + "g_product.aspx?t=mobileweb").text
-    submit(admin, "g_product.aspx?t=mobileweb_upd&id=%d" % pid, p_name="Page8")
+    submit(admin, W + "g_product.aspx?t=mobileweb_upd&id=%d" % pid, p_name="Page8")
     assert db("select p_name, p_content from g_weixin_mobileweb where p_id=?", (pid,)) == [("Page8", "内容")]
 
 
@@ -42,15 +34,15 @@ def test_followers_and_groups(admin):
     db("insert into g_weixin_user(u_openid) values('oG7')")
     q = "select u_groupid from g_weixin_user where u_openid='oG7'"
     assert "oG7" in admin.get(W + "g_user.aspx?t=weixin_user").text
-    submit(admin, "g_user.aspx?t=weixin_usergroup_add", g_name="分组甲")
+    submit(admin, W + "g_user.aspx?t=weixin_usergroup_add", g_name="分组甲")
     gid = db("select max(g_id) from g_weixin_usergroup")[0][0]
-    submit(admin, "g_user.aspx?t=weixin_update&id=%d" % gid, g_name="分组乙")
+    submit(admin, W + "g_user.aspx?t=weixin_update&id=%d" % gid, g_name="分组乙")
     assert "分组乙" in admin.get(W + "g_user.aspx?t=weixin_usergroup").text
     into, out = "g_user.aspx?t=weixin_usertogroup&id=%d" % gid, "g_user.aspx?t=weixin_usertogroup_del&id=%d" % gid
-    submit(admin, into, has="oG7")
+    submit(admin, W + into, has="oG7")
     assert db(q) == [(gid,)]
     assert "oG7" in admin.get(W + out).text and "oG7" not in admin.get(W + into).text
-    submit(admin, out, has="oG7")
+    submit(admin, W + out, has="oG7")
     assert db(q) == [(0,)]
 
 
@@ -98,10 +90,10 @@ def test_send_analysis_and_ticket_views(admin):
 
 
 def test_menus_list_add_update_and_click(admin):
-    assert "操作成功" in submit(admin, "g_product.aspx?t=weixin_menu_add", r_keyword="Menu7", r_key="K7", r_reply="一版")
+    assert "操作成功" in submit(admin, W + "g_product.aspx?t=weixin_menu_add", r_keyword="Menu7", r_key="K7", r_reply="一版").text
     rid = db("select r_id from g_weixin_reply where r_key='K7'")[0][0]
     assert "Menu7" in admin.get(W + "g_menu.aspx").text and "K7" in admin.get(W + "g_product.aspx?t=weixin_menu").text
-    submit(admin, "g_product.aspx?t=weixin_menu_upd&id=%d" % rid, r_reply="二版")
+    submit(admin, W + "g_product.aspx?t=weixin_menu_upd&id=%d" % rid, r_reply="二版")
     xml = "<xml><ToUserName>gh</ToUserName><FromUserName>o7</FromUserName><CreateTime>1</CreateTime>" \
           "<MsgType>event</MsgType><Event>CLICK</Event><EventKey>K7</EventKey></xml>"
     assert "二版" in requests.post(SITE + "/mp/?u=admin", data=xml.encode()).text
