@@ -34,6 +34,7 @@ http {
     root $WWW;
     charset utf-8;
     location ~ /\$ { index default.aspx index.aspx Login.html; }
+    location ^~ /App_Data/ { return 404; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;

@@ -1,6 +1,8 @@
-"""Part 001: the WeChat calls App_Code offers a caller, run inside the site by tests/site/caller.aspx."""
+"""Part 001: the WeChat calls App_Code offers a caller, run inside the site by tests/site/caller.aspx; App_Data not served."""
 import re
 import time
+
+import requests
 
 from conftest import SITE, db
 
@@ -36,3 +38,8 @@ def test_reply_xml_and_welcome(admin):
         db("insert into g_weixin_welcome(f_uid) values('admin')")
     db("update g_weixin_welcome set f_text='欢迎4'")
     assert call(admin, "welcome") == "欢迎4"
+
+
+def test_database_not_served():
+    for name in ("cms.db", "cms.sql"):
+        assert requests.get(SITE + "/App_Data/" + name).status_code == 404

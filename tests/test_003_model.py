@@ -9,6 +9,9 @@ from conftest import SITE, WWW, db, login, postback, submit
 def test_read_and_save_settings(admin):
     page = "/manager/g_setting.aspx"
     assert 'value="~/App_Data/cms.db"' in admin.get(SITE + page).text
+    browser = admin.get(SITE + page, headers={"User-Agent": "Mozilla/5.0 Chrome/120.0"}).text
+    for box in ("data_value", "manage_template", "template"):
+        assert 'controltovalidate = "%s"' % box in browser
     fields = {"data_value": "~/App_Data/cms.db", "data_type": "access", "manage_template": "~/cms_manager/template/", "template": "~/template/"}
     r = postback(admin, page, dict(fields, data_value=""), "Button1")
     assert "请把内容填写完整" in r.text
@@ -63,3 +66,7 @@ def test_content_base_add_update_and_rights(admin):
     for path in ["/model/g_web_upd.aspx?t=g_news&id=1", "/model/g_web.aspx?t=g_product"]:
         r = u.get(SITE + path).text
         assert deny in r and "<form" not in r
+    assert "操作成功" in submit(u, "/model/g_web_add.aspx?t=g_news", n_title="ed4新闻").text
+    nid = db("select max(n_id) from g_news where n_title='ed4新闻'")[0][0]
+    r = u.post(SITE + "/cms/manager/System/save.aspx", data={"table": "g_news", "id": str(nid), "del": "删除选中"})
+    assert deny in r.text and db("select count(*) from g_news where n_id=?", (nid,)) == [(1,)]

@@ -1,9 +1,10 @@
 """Part 009: the WeChat callback /mp/?u=admin: address check, messages and replies, events."""
 import hashlib
+import os
 
 import requests
 
-from conftest import SITE, db
+from conftest import SITE, WWW, db
 
 MP = SITE + "/mp/?u=admin"
 
@@ -19,7 +20,10 @@ def test_address_check():
     db("update g_weixin_setting set w_token='tk5', w_check=0 where w_uid='admin'")
     q = {"timestamp": "1427542998", "nonce": "n5", "echostr": "echo5"}
     q["signature"] = hashlib.sha1("".join(sorted(["tk5", "1427542998", "n5"])).encode()).hexdigest()
+    ini = os.path.join(WWW, "error.ini")
+    before = open(ini, encoding="utf-8").read() if os.path.exists(ini) else None
     assert requests.get(MP, params=q).text == "echo5"
+    assert (open(ini, encoding="utf-8").read() if os.path.exists(ini) else None) == before
     q["signature"] = "0" * 40
     assert requests.get(MP, params=q).text == ""
 

@@ -57,8 +57,9 @@ def test_text_rule_add_update_then_endpoint_answers(admin):
     rid, kind, on = db("select r_id, r_reply_type, r_enable from g_weixin_reply where r_keyword='kw6a'")[0]
     assert (kind, on) == ("text", 1) and "ans6a" in mp(T % "kw6a", 601)
     assert "ans6a" in get(admin, R + "reply_upd&id=%d" % rid)
-    submit(admin, R + "reply_upd&id=%d" % rid, r_reply="ans6b")
-    assert "ans6b" in mp(T % "say kw6a", 602)
+    link = '<a href="http://m.example.com/">ans6b</a>'
+    submit(admin, R + "reply_upd&id=%d" % rid, r_reply=link)
+    assert link in mp(T % "say kw6a", 602)
 
 
 def test_media_and_local_news_rules_from_material_pages(admin):

@@ -173,7 +173,10 @@ namespace WeiXinAPI
             if (sign.Equals(r.QueryString["signature"], StringComparison.OrdinalIgnoreCase))
             {
                 HttpContext.Current.Response.Write(echostr);
-                HttpContext.Current.Response.End();
+                //结束本次请求（不用 Response.End，它抛出的 ThreadAbortException 会被调用方当错误记下）
+                HttpContext.Current.Response.Flush();
+                HttpContext.Current.Response.SuppressContent = true;
+                HttpContext.Current.ApplicationInstance.CompleteRequest();
             }
         }
 

@@ -13,6 +13,8 @@ public class g_save : System.Web.UI.Page
     {
         string table = Request.Form["table"];
         string id = Request.Form["id"];
+        //权限认证：添加 2 级，修改、删除 3 级
+        Main.limit_manager(Request.Form["del"] != null || Main.isNumber(id) ? "3" : "2", Request.Cookies["admin"].Value.ToString(), table);
         DataTable dt = guandongren.MakehtmlSQL.Query("select top 1 * from " + table).Tables[0];
         string key = dt.Columns[0].ColumnName;
         if (Request.Form["del"] != null)

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="g_save" %>
+<%@ Page Language="C#" Inherits="g_save" ValidateRequest="false" %>
