@@ -4,7 +4,7 @@ from conftest import SITE, db, submit
 
 def test_field_models_list_add_update_view(admin):
     db("delete from g_model where m_table='g_fm'")
-    db("insert into g_model(m_table,m_name,m_itemName,m_order) values " + ",".join("('g_fm','f','c%dq',%d)" % (i, i) for i in range(11)))
+    db("insert into g_model(m_table,m_name,m_itemName) values " + ",".join("('g_fm','f','c%dq')" % i for i in range(11)))
     page = "/aspnet_client/system_web/g_model.aspx?t=g_fm"
     r = admin.get(SITE + page).text
     assert "c9q" in r and "c10q" not in r and "n_title" not in r and "c10q" in admin.get(SITE + page + "&page=2").text

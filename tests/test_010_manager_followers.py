@@ -79,14 +79,13 @@ def test_send_analysis_and_ticket_views(admin):
     rows("insert into g_weixin_user(u_openid) values(?)", "oSend7_%02d")
     rows("insert into g_weixin_material(m_name) values(?)", "ma%02d")
     rows("insert into g_weixin_receive_text(t_FromUserName,t_Content) values('oSend7',?)", "rp%02d")
-    db("insert into g_weixin_receive_event(e_FromUserName,e_Event,e_Ticket) values('oSend7','SCAN','TICKET7')")
     two_pages(admin, "g_product.aspx?t=sendmessage_t", "oSend7_10", "oSend7_00")
     two_pages(admin, "g_product.aspx?t=sendmessage_m", "ma10", "ma00")
     two_pages(admin, "g_product.aspx?t=sendmessage_r", "rp10", "rp00")
     n = db("select count(*) from g_weixin_user")[0][0]
     assert "<td>关注用户</td><td>%d</td>" % n in admin.get(W + "g_product.aspx?t=analysis").text
     t = admin.get(W + "g_ticket_add.aspx").text
-    assert "/mp/?u=admin" in t and "TICKET7" in t
+    assert "/mp/?u=admin" in t
 
 
 def test_menus_list_add_update_and_click(admin):

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" %>
 <script runat="server">
-    // 测试页：像站内页面一样调用 App_Code 的微信方法，输出结果（call=token|model|welcome）
+    // 测试页：像 App_Code 的调用方一样调用其公开的微信方法，输出结果（call=token|model|welcome）
     protected void Page_Load(object sender, EventArgs e)
     {
         switch (Request.QueryString["call"])

@@ -15,7 +15,7 @@ CREATE TABLE g_makehtml(m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_classid INTEGE
 
 -- 内容表与字段模型
 CREATE TABLE g_table(t_id INTEGER PRIMARY KEY AUTOINCREMENT, t_name TEXT, t_tablename TEXT, t_template TEXT);
-CREATE TABLE g_model(m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_table TEXT, m_name TEXT, m_itemName TEXT, m_type TEXT DEFAULT 'text', m_order INTEGER DEFAULT 0);
+CREATE TABLE g_model(m_id INTEGER PRIMARY KEY AUTOINCREMENT, m_table TEXT, m_name TEXT, m_itemName TEXT);
 CREATE TABLE g_news(n_id INTEGER PRIMARY KEY AUTOINCREMENT, n_classid INTEGER DEFAULT 0, n_title TEXT, n_content TEXT, n_time TEXT);
 CREATE TABLE g_product(p_id INTEGER PRIMARY KEY AUTOINCREMENT, p_classid INTEGER DEFAULT 0, p_name TEXT, p_content TEXT, p_price TEXT);
 CREATE TABLE g_base(b_id INTEGER PRIMARY KEY AUTOINCREMENT, b_title TEXT, b_content TEXT);
@@ -32,7 +32,7 @@ CREATE TABLE g_weixin_welcome(f_id INTEGER PRIMARY KEY AUTOINCREMENT, f_uid TEXT
 CREATE TABLE g_weixin_user(u_id INTEGER PRIMARY KEY AUTOINCREMENT, u_openid TEXT, u_nickname TEXT, u_headimgurl TEXT DEFAULT '', u_groupid INTEGER DEFAULT 0, u_Location_X TEXT DEFAULT '', u_Location_Y TEXT DEFAULT '', u_updatetime TEXT DEFAULT '');
 CREATE TABLE g_weixin_log(l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_text TEXT, l_time TEXT);
 
--- ==== seed: issue 3 — menus, site config, static pages, front content ====
+-- 初始数据：后台菜单、网站配置、前台内容
 INSERT INTO g_menu(m_id,m_classid,m_name,m_url,m_order,m_sys,m_table,m_level) VALUES
 (1,0,'系统管理','',1,0,'',0),
 (2,0,'静态页面','',2,0,'',0),
@@ -77,31 +77,28 @@ INSERT INTO g_news(n_classid,n_title,n_content,n_time) VALUES(1,'网站开通','
 INSERT INTO g_product(p_classid,p_name,p_content,p_price) VALUES(1,'大米','东北大米。','50'),(1,'木耳','长白山木耳。','80'),(2,'人参','长白山人参。','300');
 INSERT INTO g_base(b_id,b_title,b_content) VALUES(1,'关于我们','关东人网站介绍。'),(2,'联系我们','电话 0411-88886666。');
 
--- ---- issue 3: static pages (g_makehtml) ----
+-- 静态页面
 INSERT INTO g_makehtml(m_name,m_table,m_where,m_template,m_makeUrl) VALUES('新闻列表','','','cms_manager/make/news_list.html','html/news.html');
 INSERT INTO g_makehtml(m_name,m_table,m_where,m_template,m_makeUrl) VALUES('新闻内容页','g_news','order by n_id','cms_manager/make/news_show.html','html/news_@.html');
 
--- ==== seed: issue 4 — content tables and field models ====
+-- 内容表与字段模型
 INSERT INTO g_table(t_name,t_tablename,t_template) VALUES('新闻','g_news','g_news'),('产品','g_product','g_product'),('单页','g_base','g_base'),('网站配置','g_config','g_config');
-INSERT INTO g_model(m_table,m_name,m_itemName,m_type,m_order) VALUES('g_news','分类','n_classid','text',1),('g_news','标题','n_title','text',2),('g_news','内容','n_content','textarea',3),('g_news','时间','n_time','text',4),
-('g_product','分类','p_classid','text',1),('g_product','名称','p_name','text',2),('g_product','内容','p_content','textarea',3),('g_product','价格','p_price','text',4),
-('g_base','标题','b_title','text',1),('g_base','内容','b_content','textarea',2);
+INSERT INTO g_model(m_table,m_name,m_itemName) VALUES('g_news','分类','n_classid'),('g_news','标题','n_title'),('g_news','内容','n_content'),('g_news','时间','n_time'),
+('g_product','分类','p_classid'),('g_product','名称','p_name'),('g_product','内容','p_content'),('g_product','价格','p_price'),
+('g_base','标题','b_title'),('g_base','内容','b_content');
 
--- ==== seed: issue 5 — WeChat account, replies, material, followers ====
+-- 微信公众号、欢迎语、素材、回复规则、关注用户
 INSERT INTO g_weixin_setting(w_uid,w_name,w_token,w_check,w_appid,w_appsecret,w_baiduserver_ak) VALUES('admin','示例公众号','wxtoken2015',0,'wx_appid','wx_secret','baidu_ak');
 INSERT INTO g_weixin_welcome(f_uid,f_text) VALUES('admin','欢迎关注！回复“电话”查看联系方式，回复“新闻”看最新消息。');
 INSERT INTO g_weixin_material(m_name,m_des,m_url,m_content_source_url,m_uid) VALUES('公司简介','我们是谁','/upload/about.jpg','http://example.com/about.html','admin');
 INSERT INTO g_weixin_material(m_name,m_des,m_url,m_content_source_url,m_uid) VALUES('最新活动','本月活动','/upload/news.jpg','http://example.com/news.html','admin');
 INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_reply) VALUES('电话,联系','text','<@网站名称>电话：<@联系电话>，最新图文：<#g_weixin_material@m_name@m_id=2>');
 INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_mediaid) VALUES('新闻','news','1,2');
-INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_reply,r_key) VALUES('关于','text','<@网站名称>，用心服务每一位客户。','V1001_ABOUT');
+INSERT INTO g_weixin_reply(r_keyword,r_reply_type,r_reply,r_key,r_enable) VALUES('关于','text','<@网站名称>，用心服务每一位客户。','V1001_ABOUT',0);
 INSERT INTO g_weixin_user(u_openid,u_nickname) VALUES('oFollower0001','小张');
 INSERT INTO g_model(m_table,m_name,m_itemName) VALUES('g_config','网站名称','c_name');
 INSERT INTO g_model(m_table,m_name,m_itemName) VALUES('g_config','联系电话','c_tel');
 
--- ==== seed: issue 6 — WeChat admin: accounts, welcome texts, reply rules, material ====
-
--- ==== tables and seed: issue 7 — WeChat admin: menus, mobile pages, groups ====
 -- 自定义菜单不另建表：一个菜单项就是 g_weixin_reply 中 r_key 不为空的一行（r_keyword 菜单名，r_key 点击的 key，r_reply 回复，r_enable=0 不参与关键词匹配）
 -- 手机页面、用户分组（g_weixin_user.u_groupid 为 g_id，0 为未分组）
 CREATE TABLE g_weixin_mobileweb(p_id INTEGER PRIMARY KEY AUTOINCREMENT, p_name TEXT, p_content TEXT);
