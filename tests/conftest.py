@@ -12,9 +12,12 @@ SITE = os.environ.get("SITE", "http://127.0.0.1:8090")
 WWW = os.environ.get("WWW", os.path.join(os.path.dirname(__file__), "..", "build", "www"))
 
 
-def login(name="admin", password="admin"):
+def login(name="admin", password="admin", **cookies):
+    """Signs in; cookies, if given, then overwrite the ones the site set (as a client may edit them)."""
     s = requests.Session()
     s.post(SITE + "/cms_login/login.aspx", data={"name": name, "password": password}, allow_redirects=False)
+    for k, v in cookies.items():
+        s.cookies.set(k, v, domain="127.0.0.1")
     return s
 
 

@@ -31,7 +31,7 @@ def test_access_token_fetched_stored_reused_and_retried(admin):
 
 
 def test_reply_xml_and_welcome(admin):
-    db("insert into g_weixin_reply(r_keyword,r_reply_type,r_reply) values('kw4m','text','答复4')")
+    db("insert into g_weixin_reply(r_keyword,r_reply_type,r_reply) values('kw4m,','text','答复4'),('答复','text','错4')")
     assert "<MsgType><![CDATA[text]]></MsgType><Content><![CDATA[答复4]]></Content>" in call(admin, "model", text="说kw4m")
     assert call(admin, "model", text="zq4 无规则") == ""
     if not db("select 1 from g_weixin_welcome"):

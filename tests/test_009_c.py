@@ -39,7 +39,7 @@ def test_text_message_stored_and_answered_by_rules():
     db("insert into g_weixin_material(m_name,m_url) values('图文5a','/a.jpg'),('图文5b','/b.jpg')")
     a, b = [r[0] for r in db("select m_id from g_weixin_material where m_name like '图文5%' order by m_id")[-2:]]
     db("insert into g_weixin_reply(r_keyword,r_reply_type,r_reply,r_mediaid) values"
-       "('kw5t,kw5u','text','<@网站名称>|<@联系电话>|<#g_weixin_material@m_name@m_id=%d>',''),"
+       "('kw5t,kw5u,','text','<@网站名称>|<@联系电话>|<#g_weixin_material@m_name@m_id=%d>',''),"
        "('kw5n','news','','%d,%d')" % (b, a, b))
     xml, r = wx("text", Content="问 kw5u", MsgId="5005001")
     assert "<ToUserName><![CDATA[oT5]]></ToUserName><FromUserName><![CDATA[gh_t5]]>" in r

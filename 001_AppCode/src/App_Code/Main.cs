@@ -1,5 +1,7 @@
 using System;
 using System.Data.OleDb;
+using System.IO;
+using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
@@ -48,6 +50,26 @@ public class Main : guandongren.MakeHtml
     public static string Md5(string text)
     {
         return FormsAuthentication.HashPasswordForStoringInConfigFile(text, "MD5");
+    }
+
+    /// <summary>
+    /// 密码散列：PBKDF2（随机盐，10000 次），存为 pbkdf2:盐:散列
+    /// </summary>
+    public static string Password(string text)
+    {
+        Rfc2898DeriveBytes k = new Rfc2898DeriveBytes(text, 16, 10000);
+        return "pbkdf2:" + Convert.ToBase64String(k.Salt) + ":" + Convert.ToBase64String(k.GetBytes(32));
+    }
+
+    /// <summary>
+    /// 核对密码：stored 为 Password 的散列，或旧的 MD5 散列
+    /// </summary>
+    public static bool Check_password(string text, string stored)
+    {
+        string[] p = stored.Split(':');
+        if (p.Length != 3)
+            return stored == Md5(text);
+        return Convert.ToBase64String(new Rfc2898DeriveBytes(text, Convert.FromBase64String(p[1]), 10000).GetBytes(32)) == p[2];
     }
 
     /// <summary>
@@ -100,15 +122,38 @@ public class Main : guandongren.MakeHtml
     }
 
     /// <summary>
-    /// 权限认证：level 1 列表，2 添加，3 修改；user 只能操作 g_menu 中给他开放（m_user，m_sys=1）且 m_level 够的表
+    /// 管理员类型（administrator、user），从 g_admin 读取
+    /// </summary>
+    public static string Read_rol(string admin)
+    {
+        return "" + guandongren.MakehtmlSQL.Query_object("select a_type from g_admin where a_name=@n", new OleDbParameter[] { new OleDbParameter("@n", admin) });
+    }
+
+    /// <summary>
+    /// 模板目录 u 的物理路径（以目录分隔符结尾）；u 须在前台或后台模板目录之内
+    /// </summary>
+    public static string Template_path(string u)
+    {
+        HttpServerUtility s = HttpContext.Current.Server;
+        string path = Path.GetFullPath(s.MapPath(u) + Path.DirectorySeparatorChar);
+        if (!path.StartsWith(Path.GetFullPath(s.MapPath(front_template) + Path.DirectorySeparatorChar))
+            && !path.StartsWith(Path.GetFullPath(s.MapPath(admin_template) + Path.DirectorySeparatorChar)))
+            throw new HttpException(403, "只能操作模板目录中的文件");
+        return path;
+    }
+
+    /// <summary>
+    /// 权限认证：level 1 列表，2 添加，3 修改；admin 为登录的管理员名（Forms 票据），administrator 不受限；
+    /// user 只能操作 g_menu 中给他开放（m_user 为逗号分隔的管理员名，m_sys=1）且 m_level 够的表
     /// </summary>
     public static void limit_manager(string level, string admin, string table)
     {
         HttpContext c = HttpContext.Current;
-        if (c.Request.Cookies["rol"] != null && c.Request.Cookies["rol"].Value == "administrator")
+        if (Read_rol(admin) == "administrator")
             return;
-        object m_level = guandongren.MakehtmlSQL.Query_object("select max(m_level) from g_menu where m_table=@t and m_user like @u and m_sys=1",
-            new OleDbParameter[] { new OleDbParameter("@t", table ?? ""), new OleDbParameter("@u", "%" + admin + "%") });
+        object m_level = guandongren.MakehtmlSQL.Query_object("select max(m_level) from g_menu where m_table=@t and (m_user=@u or m_user like @u1 or m_user like @u2 or m_user like @u3) and m_sys=1",
+            new OleDbParameter[] { new OleDbParameter("@t", table ?? ""), new OleDbParameter("@u", admin),
+                new OleDbParameter("@u1", admin + ",%"), new OleDbParameter("@u2", "%," + admin), new OleDbParameter("@u3", "%," + admin + ",%") });
         if (!isNumber("" + m_level) || Convert.ToInt32(m_level) < Convert.ToInt32(level))
         {
             c.Response.Write(alert_text(4, "对不起，您没有此操作的权限！", ""));

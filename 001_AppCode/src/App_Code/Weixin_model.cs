@@ -33,20 +33,21 @@ public class Weixin_model
         string mediaid = string.Empty;
         string reply_type = string.Empty;
         string reply_desc = string.Empty;
+        OleDbDataReader dr = null;
 
 
         try
         {
             sql = "select r_keyword,r_reply,r_mediaid,r_reply_type,r_des from g_weixin_reply where r_enable='1' ";
-            OleDbDataReader dr = guandongren.MakehtmlSQL.ExecuteReader(sql);
+            dr = guandongren.MakehtmlSQL.ExecuteReader(sql);
             while (dr.Read())
             {
                 keyord = dr["r_keyword"].ToString().Trim();
-                Keywords = keyord.Split(',');
+                Keywords = keyord.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 reply_type = dr["r_reply_type"].ToString().Trim();
                 foreach (var key in Keywords)
                 {
-                    if (m.Content.Contains(key))
+                    if (message.Contains(key))
                     {
                         m.MsgType = reply_type;
                         switch (reply_type)
@@ -112,6 +113,13 @@ public class Weixin_model
         {
 
             return "";
+        }
+        finally
+        {
+            if (dr != null && !dr.IsClosed)
+            {
+                dr.Close();
+            }
         }
 
 

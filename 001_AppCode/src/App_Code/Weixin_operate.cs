@@ -286,16 +286,17 @@ public class Weixin_operate
         string mediaid = string.Empty;
         string reply_type = string.Empty;
         string reply_desc = string.Empty;
+        OleDbDataReader dr = null;
 
 
         try
         {
             sql = "select r_keyword,r_reply,r_mediaid,r_reply_type,r_des from g_weixin_reply where r_enable='1' ";
-            OleDbDataReader dr = MakehtmlSQL.ExecuteReader(sql);
+            dr = MakehtmlSQL.ExecuteReader(sql);
             while (dr.Read())
             {
                 keyord = dr["r_keyword"].ToString().Trim();
-                Keywords = keyord.Replace("，", ",").Split(',');
+                Keywords = keyord.Replace("，", ",").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 reply_type = dr["r_reply_type"].ToString().Trim();
                 foreach (var key in Keywords)
                 {
@@ -369,6 +370,13 @@ public class Weixin_operate
         {
             return matchreply;
         }
+        finally
+        {
+            if (dr != null && !dr.IsClosed)
+            {
+                dr.Close();
+            }
+        }
 
     }
 
@@ -399,7 +407,7 @@ public class Weixin_operate
     public static string ReplySubscribe(Message m)
     {
         string sql = "select top 1 f_text from g_weixin_welcome";
-        string sbt = MakehtmlSQL.Query_object(sql).ToString();
+        string sbt = Convert.ToString(MakehtmlSQL.Query_object(sql));
         m.Content = sbt;
         m.MsgType = "text";
 
@@ -541,6 +549,7 @@ public class Weixin_operate
             ListItemName.Add(new string[] { dataReader[0].ToString(), dataReader[1].ToString(), "" });
             selectFileds += dataReader[1].ToString() + ",";
         }
+        dataReader.Close();
         string selectSql = "select " + selectFileds.TrimEnd(',') + "  from g_config";
         OleDbDataReader dataReader2 = MakehtmlSQL.ExecuteReader(selectSql);
         while (dataReader2.Read())
@@ -550,6 +559,7 @@ public class Weixin_operate
                 returnvalue.Add((ListItemName[i].GetValue(0).ToString()), dataReader2[i].ToString());
             }
         }
+        dataReader2.Close();
         return returnvalue;
     }
 }

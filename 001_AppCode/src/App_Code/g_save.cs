@@ -14,7 +14,13 @@ public class g_save : System.Web.UI.Page
         string table = Request.Form["table"];
         string id = Request.Form["id"];
         //权限认证：添加 2 级，修改、删除 3 级
-        Main.limit_manager(Request.Form["del"] != null || Main.isNumber(id) ? "3" : "2", Request.Cookies["admin"].Value.ToString(), table);
+        Main.limit_manager(Request.Form["del"] != null || Main.isNumber(id) ? "3" : "2", User.Identity.Name, table);
+        //表名只能是字母、数字、下划线
+        if (!System.Text.RegularExpressions.Regex.IsMatch("" + table, @"^\w+$"))
+        {
+            Response.Write(Main.alert_text(4, "表名错误！", string.Empty));
+            return;
+        }
         DataTable dt = guandongren.MakehtmlSQL.Query("select top 1 * from " + table).Tables[0];
         string key = dt.Columns[0].ColumnName;
         if (Request.Form["del"] != null)
