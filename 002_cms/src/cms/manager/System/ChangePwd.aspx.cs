@@ -15,7 +15,7 @@ public partial class cms_manager_System_ChangePwd : System.Web.UI.Page
     {
         a_id = Request.QueryString["id"] != null ? Request.QueryString["id"].ToString() : string.Empty;
         a_name = Request.QueryString["name"] != null ? Request.QueryString["name"].ToString() : string.Empty;
-        lblName.Text = a_name;
+        lblName.Text = HttpUtility.HtmlEncode(a_name);
     }
     protected void Button_Change_Click(object sender, EventArgs e)
     {
@@ -24,11 +24,11 @@ public partial class cms_manager_System_ChangePwd : System.Web.UI.Page
             int id;
             if(a_id != string.Empty && int.TryParse(a_id, out id))
             {
-                string np = Main.Md5(NewPassword.Text);
-                string cnp = Main.Md5(ConfirmNewPassword.Text);
-                if (np.Equals(cnp))
+                string cnp = Main.Password(ConfirmNewPassword.Text);
+                if (NewPassword.Text.Equals(ConfirmNewPassword.Text))
                 {
-                    string sql = "select a_password from g_admin where a_id="+id;
+                    //user 只能修改 user 的密码
+                    string sql = "select a_password from g_admin where a_id="+id + (Main.Read_rol(User.Identity.Name) == "administrator" ? "" : " and a_type='user'");
                     DataTable dt = guandongren.MakehtmlSQL.GetList(sql).Tables[0];
                     if(dt.Rows.Count > 0)
                     {

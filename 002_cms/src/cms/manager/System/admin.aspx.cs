@@ -21,8 +21,7 @@ public partial class Manage_System_Admin : System.Web.UI.Page
         try
         {
             string name = Username.Text;
-            string np = Main.Md5(NewPassword.Text);
-            string cnp = Main.Md5(ConfirmNewPassword.Text);
+            string np = Main.Password(NewPassword.Text);
             string sql = "select a_password from g_admin where a_name='"+name.Replace("'", "''")+"'";
             DataTable uDt =   guandongren.MakehtmlSQL.GetList(sql).Tables[0];
             if (uDt.Rows.Count > 0)
@@ -30,7 +29,7 @@ public partial class Manage_System_Admin : System.Web.UI.Page
                 MessageLabel.Text = "用户名已存在，请更换其他用户名.";
                 return;
             } 
-            if (np.Equals(cnp))
+            if (NewPassword.Text.Equals(ConfirmNewPassword.Text))
             {
                 string esql;
                     esql = "insert into g_admin(a_name,a_password,a_islock,a_type) values('" + name.Replace("'", "''") + "','" + np + "',0,'user')";

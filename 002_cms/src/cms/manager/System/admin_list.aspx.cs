@@ -12,7 +12,7 @@ public partial class Manage_System_Admin_list : System.Web.UI.Page
     public string sql = "select * from g_admin";
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Request.Cookies["rol"].Value.ToString() == "user")
+        if (Main.Read_rol(User.Identity.Name) != "administrator")
         {
             sql += " where a_type='user'";
         }
@@ -44,9 +44,10 @@ public partial class Manage_System_Admin_list : System.Web.UI.Page
                     for (int i = 0; i < gidlist.Length; i++)
                     {
                         int id;
-                        if (int.TryParse(gidlist[i], out id))
+                        //只删除本列表中的管理员，并且每次删除前确保还有一个以上
+                        if (int.TryParse(gidlist[i], out id) && guandongren.MakehtmlSQL.GetList(sql).Tables[0].Rows.Count > 1)
                         {
-                            guandongren.MakehtmlSQL.ExecuteSql("delete from g_admin where a_id=" + id);
+                            guandongren.MakehtmlSQL.ExecuteSql("delete from g_admin where a_id=" + id + " and a_id in (" + sql.Replace("*", "a_id") + ")");
                         }
                     }
                     Response.Write(Main.alert_text(5, string.Empty, "admin_list.aspx"));

@@ -13,14 +13,16 @@ public partial class Main_index : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         string menulistn = " var _menus = { \"menus\": [";
+        string rol = Main.Read_rol(User.Identity.Name);
         try
         {
             string where = "";
-            if (Request.Cookies["rol"].Value != null)
+            if (rol != null)
             {
-                if (Request.Cookies["rol"].Value.ToString() == "user")
+                if (rol == "user")
                 {
-                    where = "and m_user like '%" + ("" + Request.Cookies["admin"].Value).Replace("'", "''") + "%' and m_sys = 1";
+                    string a = User.Identity.Name.Replace("'", "''");
+                    where = "and (m_user='" + a + "' or m_user like '" + a + ",%' or m_user like '%," + a + "' or m_user like '%," + a + ",%') and m_sys = 1";
                 }
                 menulistn += " { \"menuid\": \"0\", \"icon\": \"icon-sys\", \"menuname\": \"数据库配置\",\"menus\": [{ \"menuname\": \"模板配置\", \"icon\": \"icon-log\", \"url\": \"/manager/g_setting.aspx\" }]},";
             }
@@ -75,7 +77,7 @@ public partial class Main_index : System.Web.UI.Page
         {
 
         }
-        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "system_main.html", "[menulist]|[where]", menulistn + "|"+Request.Cookies["rol"].Value.ToString()));
+        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "system_main.html", "[menulist]|[where]", menulistn + "|"+rol));
     }
 
     /// <summary>
