@@ -55,14 +55,18 @@ def test_content_base_add_update_and_rights(admin):
     assert "单页x" in admin.get(SITE + "/model/g_web.aspx?t=g_base&n=%d" % bid).text
     assert "操作成功" in submit(admin, "/model/g_web_upd.aspx?t=g_base&id=%d&n=%d" % (bid, bid), b_title="单页y").text
     assert db("select b_title from g_base where b_id=?", (bid,)) == [("单页y",)]
+    for p in ("g_web.aspx?t=g_news&n=", "g_web_add.aspx?t=g_news&n=", "g_web_upd.aspx?t=g_base&id=%d&n=" % bid, "g_model_upd.aspx?id=1&t="):
+        assert 'x"y' not in admin.get(SITE + "/model/" + p + 'x"y').text
+    assert "不是数字" in admin.get(SITE + "/model/g_model_view.aspx?id=1x").text
     db("delete from g_product where p_name='新品'")
     submit(admin, "/model/g_web_add.aspx?t=g_product&n=5", p_name="新品")
     assert db("select p_classid from g_product where p_name='新品'") == [(5,)]
-    db("delete from g_admin where a_name='ed4'")
-    db("insert into g_admin(a_name,a_password,a_type) values('ed4','21232F297A57A5A743894A0E4A801FC3','user')")
-    db("insert into g_menu(m_name,m_user,m_sys,m_table,m_level) values('新闻','ed4',1,'g_news',2)")
-    u, deny = login("ed4", "admin"), "对不起，您没有此操作的权限"
+    db("delete from g_admin where a_name in ('ed4','ed')")
+    db("insert into g_admin(a_name,a_password,a_type) values('ed4','21232F297A57A5A743894A0E4A801FC3','user'),('ed','21232F297A57A5A743894A0E4A801FC3','user')")
+    db("insert into g_menu(m_name,m_user,m_sys,m_table,m_level) values('新闻','x,ed4',1,'g_news',2)")
+    u, deny = login("ed4", "admin", rol="administrator", admin="admin"), "对不起，您没有此操作的权限"
     assert deny not in u.get(SITE + "/model/g_web_add.aspx?t=g_news").text
+    assert deny in login("ed", "admin").get(SITE + "/model/g_web_add.aspx?t=g_news").text
     for path in ["/model/g_web_upd.aspx?t=g_news&id=1", "/model/g_web.aspx?t=g_product"]:
         r = u.get(SITE + path).text
         assert deny in r and "<form" not in r
@@ -70,3 +74,5 @@ def test_content_base_add_update_and_rights(admin):
     nid = db("select max(n_id) from g_news where n_title='ed4新闻'")[0][0]
     r = u.post(SITE + "/cms/manager/System/save.aspx", data={"table": "g_news", "id": str(nid), "del": "删除选中"})
     assert deny in r.text and db("select count(*) from g_news where n_id=?", (nid,)) == [(1,)]
+    r = admin.post(SITE + "/cms/manager/System/save.aspx", data={"table": "g_news n", "id": str(nid), "del": "删除选中"})
+    assert "表名错误" in r.text and db("select count(*) from g_news where n_id=?", (nid,)) == [(1,)]

@@ -20,6 +20,6 @@ public partial class g_model_upd : System.Web.UI.Page
             Response.Write(Main.alert_text(4, "错误，ID为空或不是数字！", ""));
             return;
         }
-        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "g_model_upd.html", "[id]|[table]", id + "|" + t));
+        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "g_model_upd.html", "[id]|[table]", id + "|" + HttpUtility.HtmlEncode(t)));
     }
 }

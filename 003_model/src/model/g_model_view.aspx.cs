@@ -14,7 +14,7 @@ public partial class g_model_view : System.Web.UI.Page
     protected void Page_Load(object sender, System.EventArgs e)
     {
         string id = Request.QueryString["id"];
-        if (id == "" || id == null)
+        if (id == "" || id == null || !Main.isNumber(new string[] { id }))
         {
             Response.Write(Main.alert_text(4, "错误，ID为空或不是数字！", ""));
             return;

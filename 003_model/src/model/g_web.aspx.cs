@@ -18,7 +18,7 @@ public partial class g_web : System.Web.UI.Page
         string n = Request.Params["n"];
         string s_where = "1=1";
         //权限认证 类型为一级
-        Main.limit_manager("1", Request.Cookies["admin"].Value.ToString(), t);
+        Main.limit_manager("1", User.Identity.Name, t);
         if (!Main.isNumber(new string[] { page }))
             page = "1";
 
@@ -69,7 +69,7 @@ public partial class g_web : System.Web.UI.Page
             template = t;
 
         Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + template + ".html",
-            "[table]|[where]|[n]", t + "|" + s_where + "|" + n, "", i_page, "g_web.aspx?t=" + t + "&n=" + n + "&page="));
+            "[table]|[where]|[n]", HttpUtility.HtmlEncode(t) + "|" + s_where + "|" + HttpUtility.HtmlEncode(n), "", i_page, "g_web.aspx?t=" + HttpUtility.UrlEncode(t) + "&n=" + HttpUtility.UrlEncode(n) + "&page="));
 
     }
 }

@@ -17,7 +17,7 @@ public partial class g_web_upd : System.Web.UI.Page
         string id = Request.Params["id"];
         string n = Request.Params["n"];
         //修改类型为三级认证
-        Main.limit_manager("3", Request.Cookies["admin"].Value.ToString(), t);
+        Main.limit_manager("3", User.Identity.Name, t);
         if (!String.IsNullOrEmpty(t) && !String.IsNullOrEmpty(id) )
         {
             string table_id = "";
@@ -25,7 +25,7 @@ public partial class g_web_upd : System.Web.UI.Page
 
             object template = MakehtmlSQL.Query_object("select t_template from g_table where t_tablename='" + t.Replace("'", "''") + "'");
             Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + template + "_upd.html",
-                                      "[table]|[table_id]|[id]|[n]", t + "|" + table_id + "|" + id + "|" + n));
+                                      "[table]|[table_id]|[id]|[n]", HttpUtility.HtmlEncode(t) + "|" + HttpUtility.HtmlEncode(table_id) + "|" + HttpUtility.HtmlEncode(id) + "|" + HttpUtility.HtmlEncode(n)));
         }
     }
 }
