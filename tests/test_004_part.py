@@ -26,6 +26,8 @@ def test_home_page_and_row_pages():
         assert "news_c" in requests.get(SITE + "/bases.aspx?pageid=news&id=%d" % nid).text
         page = requests.get(SITE + "/bases.aspx?pageid=product&id=%d" % pid).text
         assert "prod_c" in page and "news_c" not in page
+        assert "网站管理" not in requests.get(SITE + "/bases.aspx?pageid=../cms_manager/template/system_main").text
+        assert "<list" not in requests.get(SITE + '/bases.aspx?pageid=news&id=%d"' % nid).text
     finally:
         db("delete from g_news where n_id=?", (nid,))
         db("delete from g_product where p_id=?", (pid,))

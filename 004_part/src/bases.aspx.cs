@@ -38,14 +38,14 @@ public partial class bases : System.Web.UI.Page
    id = string.IsNullOrEmpty(id) ? string.Empty : id;
 
    Response.Write(((MakeHtml)make_html).Get_html(
-                       Server.MapPath(Main.Read_setting(0)) + pageid + @".html",
+                       Server.MapPath(Main.Read_setting(0)) + System.IO.Path.GetFileName(pageid) + @".html",
                        @"[where]|[mark]|[itemcounts]|[checkmap]|[id]|" +
                        "[RandomNum]",
                        @"" + where + @"" +
-                       @"|" + mark + @"" +
+                       @"|" + HttpUtility.HtmlEncode(mark) + @"" +
                        @"|" + itemcounts + @"" +
-                       @"|" + checkmap + @"" +
-                       @"|" + id + @"" +
+                       @"|" + HttpUtility.HtmlEncode(checkmap) + @"" +
+                       @"|" + HttpUtility.HtmlEncode(id) + @"" +
                        @"|" + Main.getRandomNum(6, 1, 20) + @""
                        ));
     }

@@ -44,10 +44,10 @@ public partial class index : System.Web.UI.Page
                        @"[where]|[mark]|[itemcounts]|[checkmap]|[id]|" +
                        "[RandomNum]",
                        @"" + where + @"" +
-                       @"|" + mark + @"" +
+                       @"|" + HttpUtility.HtmlEncode(mark) + @"" +
                        @"|" + itemcounts + @"" +
-                       @"|" + checkmap + @"" +
-                       @"|" + id + @"" +
+                       @"|" + HttpUtility.HtmlEncode(checkmap) + @"" +
+                       @"|" + HttpUtility.HtmlEncode(id) + @"" +
                        @"|" + Main.getRandomNum(6, 1, 20) + @""
                        ));
     }
