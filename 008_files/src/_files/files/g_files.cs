@@ -33,7 +33,7 @@ public partial class cms_manager_Files_g_files : System.Web.UI.Page
         try
         {
             u = Request.Params["u"];
-            string filepath = Server.MapPath(u);
+            string filepath = Main.Template_path(u);
             DirectoryInfo dir = new DirectoryInfo(filepath);
             FileInfo[] fileNames = dir.GetFiles();
             Array.Sort(fileNames, new MyDateSorter());

@@ -36,10 +36,10 @@ public partial class cms_manager_Files_g_files_copy : System.Web.UI.Page
     {
         string s_file = t_name.Value;
         string d_file = t_newtable.Value;
-        string filepath = Server.MapPath(u);
+        string filepath = Main.Template_path(u);
         if (!string.IsNullOrEmpty(s_file) && !string.IsNullOrEmpty(d_file))
         {
-            bool results = FileCopy(filepath + s_file, filepath + d_file);
+            bool results = FileCopy(filepath + Path.GetFileName(s_file), filepath + Path.GetFileName(d_file));
             if (results)
             {
                 Response.Write(Main.alert_text(2, "复制成功！", "../files/g_files.aspx?u=" + u));

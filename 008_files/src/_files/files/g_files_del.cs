@@ -17,8 +17,8 @@ public partial class cms_manager_Files_g_files_del : System.Web.UI.Page
         u = Request.Params["u"];
         if (!string.IsNullOrEmpty(target))
         {
-            string filepath = Server.MapPath(u);
-            bool results = FileDelete(filepath + target);
+            string filepath = Main.Template_path(u);
+            bool results = FileDelete(filepath + Path.GetFileName(target));
             if (results)
             {
                 Response.Write(Main.alert_text(2, "删除成功！", "../files/g_files.aspx?u=" + u));

@@ -25,8 +25,8 @@ public partial class cms_manager_Files_g_files_upd : System.Web.UI.Page
             {
                 html = true;
             }
-            string filepath = Server.MapPath(u);
-            StreamReader sr = File.OpenText(filepath+t_m);
+            string filepath = Main.Template_path(u);
+            StreamReader sr = File.OpenText(filepath+Path.GetFileName(t_m));
             string s;
             while ((s = sr.ReadLine()) != null)
             {
@@ -42,10 +42,10 @@ public partial class cms_manager_Files_g_files_upd : System.Web.UI.Page
     protected void button1_Click(object sender, EventArgs e)
     {
         string content = ask_content.InnerHtml;
-        string filepath = Server.MapPath(u);
+        string filepath = Main.Template_path(u);
         if (content != "")
         {
-            StreamWriter sw = new StreamWriter(filepath+t_m, false);
+            StreamWriter sw = new StreamWriter(filepath+Path.GetFileName(t_m), false);
             sw.Write(Server.HtmlDecode(content));
             sw.Close();
             Response.Write(Main.alert_text(2, "修改成功！", "../files/g_files.aspx?u=" + u));
