@@ -33,6 +33,7 @@ def test_accounts(admin):
 
 def test_welcome_texts_and_subscribe(admin):
     db("delete from g_weixin_welcome")
+    assert "<Content><![CDATA[]]></Content>" in mp("<MsgType>event</MsgType><Event>subscribe</Event>", 0)
     submit(admin, "/admin/manager/g_welcome_add.aspx", f_text="hello6")
     fid, uid = db("select f_id, f_uid from g_weixin_welcome where f_text='hello6'")[0]
     assert uid == "admin" and "hello6" in get(admin, W + "g_welcome.aspx")
@@ -82,6 +83,7 @@ def test_media_and_local_news_rules_from_material_pages(admin):
 def test_material_add_addmore_update(admin):
     op = W + "g_materia_operate.aspx?operation="
     db("delete from g_weixin_material where m_name like 'x6%'")
+    assert 'value="x&quot;y"' in get(admin, op + 'add&type=x"y')
     submit(admin, op + "add&type=image", m_name="x6one", m_des="d")
     submit(admin, op + "addmore&type=image", m_name=["x6two", "x6three"], m_des=["d2", "d3"])
     rows = db("select m_name, m_type, m_uid from g_weixin_material where m_name like 'x6%' order by m_id")

@@ -53,6 +53,13 @@ def test_follower_messages_and_events(admin):
     two_pages(admin, "g_product.aspx?t=usermsg&id=oMsg7&type=text", "tx10", "tx00")
     assert "zz7" not in admin.get(W + "g_product.aspx?t=usermsg&id=oMsg7&type=text").text
     two_pages(admin, "g_product.aspx?t=usermsg&id=oMsg7&type=event", "ky10", "ky00")
+    assert 'oMsg7&quot;' in admin.get(W + 'g_product.aspx?t=usermsg&type=text&id=oMsg7"').text
+
+
+def test_ids_and_page_names_stay_inside_their_views(admin):
+    assert "<title>首页" not in admin.get(W + "g_receive.aspx?pagename=../../template/index").text
+    for t in ("g_user.aspx?t=weixin_update", "g_product.aspx?t=mobileweb_upd", "g_product.aspx?t=reply_upd", "g_product.aspx?t=weixin_menu_upd"):
+        assert "<list" not in admin.get(W + t + '&id=1"').text
 
 
 def test_map_and_its_alerts(admin):

@@ -31,6 +31,6 @@ public partial class cms_manager_weixin_g_material_operate : System.Web.UI.Page
                 break;
         }
 
-        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]|[url]|[type]|[mid]", uid + "|" + url + "|" + type + "|" + mid));
+        Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]|[url]|[type]|[mid]", uid + "|" + url + "|" + HttpUtility.HtmlEncode(type) + "|" + HttpUtility.HtmlEncode(mid)));
     }
 }

@@ -39,7 +39,7 @@ public partial class cms_manager_weixin_g_product : System.Web.UI.Page
                 break;
             case "mobileweb_upd":
                 filename = "weixin_mobileweb_upd.html";
-                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[pid]", id));
+                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[pid]", HttpUtility.HtmlEncode(id)));
                 break;
             case "reply":
                 filename = "weixin_reply.html";
@@ -59,7 +59,7 @@ public partial class cms_manager_weixin_g_product : System.Web.UI.Page
                 break;
             case "reply_upd":
                 filename = "weixin_reply_upd.html";
-                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[rid]", id));
+                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[rid]", HttpUtility.HtmlEncode(id)));
                 break;
             case "sendmessage_t":
                 Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_sendtext.html", "", pageid, "g_product.aspx?t=sendmessage_t&page="));
@@ -124,8 +124,8 @@ public partial class cms_manager_weixin_g_product : System.Web.UI.Page
                 }
 
                 Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + "weixin_usermsg.html", "[openid]|[type]|[table]|[des]|[where]",
-                    usermsg_id + "|" + usermsg_t + "|" + usermsg_table + "|" + usermsg_des + "|" + usermsg_where, "",
-                    pageid, "g_product.aspx?t=usermsg&id=" + usermsg_id + "&type=" + usermsg_t + "&page="));
+                    HttpUtility.HtmlEncode(usermsg_id) + "|" + HttpUtility.HtmlEncode(usermsg_t) + "|" + usermsg_table + "|" + usermsg_des + "|" + usermsg_where, "",
+                    pageid, "g_product.aspx?t=usermsg&id=" + HttpUtility.UrlEncode(usermsg_id) + "&type=" + HttpUtility.UrlEncode(usermsg_t) + "&page="));
                 break;
             case "weixin_menu":
                 filename = "weixin_menu.html";
@@ -137,7 +137,7 @@ public partial class cms_manager_weixin_g_product : System.Web.UI.Page
                 break;
             case "weixin_menu_upd":
                 filename = "weixin_menu_upd.html";
-                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[mid]", id));
+                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[mid]", HttpUtility.HtmlEncode(id)));
                 break;
         }
     }

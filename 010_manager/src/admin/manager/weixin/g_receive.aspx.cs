@@ -25,10 +25,10 @@ public partial class cms_manager_weixin_g_receive : System.Web.UI.Page
         }
         if (!string.IsNullOrEmpty(Request.QueryString["pagename"]))
         {
-            pagename = Request.QueryString["pagename"];
+            pagename = System.IO.Path.GetFileName(Request.QueryString["pagename"]);
         }
 
-        Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + pagename + ".html", "", pageid, "g_receive.aspx?pagename=" + pagename + "&page="));
+        Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + pagename + ".html", "", pageid, "g_receive.aspx?pagename=" + HttpUtility.UrlEncode(pagename) + "&page="));
 
     }
 }

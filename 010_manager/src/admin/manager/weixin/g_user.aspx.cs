@@ -45,15 +45,15 @@ public partial class cms_manager_weixin_g_user : System.Web.UI.Page
                 break;
             case "weixin_update":
                 filename = "weixin_usergroup_upd.html";
-                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]|[url]", id + "|" + url));
+                Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]|[url]", HttpUtility.HtmlEncode(id) + "|" + HttpUtility.HtmlEncode(url)));
                 break;
             case "weixin_usertogroup"://用户标签
                 filename = "weixin_usertogroup.html";
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]", id, "", pageid, "g_user.aspx?t=weixin_usertogroup&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]", HttpUtility.HtmlEncode(id), "", pageid, "g_user.aspx?t=weixin_usertogroup&page="));
                 break;
             case "weixin_usertogroup_del"://标签用户
                 filename = "weixin_usertogroup_del.html";
-                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]", id, "", pageid, "g_user.aspx?t=weixin_usertogroup_del&page="));
+                Response.Write(make_htm.Get_page(Server.MapPath(Main.Read_setting(1)) + filename, "[uid]", HttpUtility.HtmlEncode(id), "", pageid, "g_user.aspx?t=weixin_usertogroup_del&page="));
                 break;
         }        
     }
