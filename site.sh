@@ -9,11 +9,11 @@ RUN=$PWD/${RUN:-build}; WWW=$RUN/www
 
 build() {
   rm -rf "$WWW"; mkdir -p "$WWW" "$RUN/tmp"; chmod 777 "$RUN/tmp"
-  for d in [0-9][0-9][0-9]_*/src; do cp -r "$d"/. "$WWW"/; done
+  cp -r src/. "$WWW"/
   cp stubs/OleDb.cs "$WWW/App_Code/"
   [ -n "${WITH_TESTS:-}" ] && [ -d tests/site ] && cp -r tests/site "$WWW/tests"
   sed -i "s/127.0.0.1:8092/127.0.0.1:$STUB/" "$WWW/web.config"
-  sqlite3 "$WWW/App_Data/cms.db" < 001_AppCode/src/App_Data/cms.sql || exit 1
+  sqlite3 "$WWW/App_Data/cms.db" < src/App_Data/cms.sql || exit 1
 }
 
 start() {
