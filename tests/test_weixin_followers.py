@@ -1,4 +1,4 @@
-"""Part 010, issue 7: WeChat menus, mobile pages, followers, groups, messages, map, log, send views."""
+"""WeChat menus, mobile pages, followers, groups, messages, map, log, send views."""
 import html
 import re
 

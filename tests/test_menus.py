@@ -1,4 +1,4 @@
-"""Part 007: admin menus."""
+"""Admin menus."""
 from conftest import SITE, db, submit
 
 PAGE = SITE + "/data_htm/cms/manager/G_Config/"

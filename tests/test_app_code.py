@@ -1,4 +1,4 @@
-"""Part 001: the WeChat calls App_Code offers a caller, run inside the site by tests/site/caller.aspx; App_Data not served."""
+"""The WeChat calls App_Code offers a caller, run inside the site by tests/site/caller.aspx; App_Data not served."""
 import re
 import time
 

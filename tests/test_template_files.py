@@ -1,4 +1,4 @@
-"""Part 008: template file editor (list, edit, copy, delete) on scratch files of the front template folder."""
+"""Template file editor (list, edit, copy, delete) on scratch files of the front template folder."""
 import os
 
 from conftest import SITE, WWW, postback

@@ -1,4 +1,4 @@
-"""Part 009: the WeChat callback /mp/?u=admin: address check, messages and replies, events."""
+"""The WeChat callback /mp/?u=admin: address check, messages and replies, events."""
 import hashlib
 import os
 

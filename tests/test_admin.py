@@ -1,4 +1,4 @@
-"""Part 002: sign-in, sign-out, administrators."""
+"""Sign-in, sign-out, administrators."""
 from conftest import SITE, db, login, postback
 
 

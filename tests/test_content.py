@@ -1,4 +1,4 @@
-"""Part 003: site settings, content tables, content."""
+"""Site settings, content tables, content."""
 import os
 
 import pytest

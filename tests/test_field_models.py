@@ -1,4 +1,4 @@
-"""Part 005: field models of a content table."""
+"""Field models of a content table."""
 from conftest import SITE, db, submit
 
 

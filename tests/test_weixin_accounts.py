@@ -1,4 +1,4 @@
-"""Part 010: WeChat accounts, welcome texts, reply rules, material."""
+"""WeChat accounts, welcome texts, reply rules, material."""
 import re
 
 import requests

@@ -1,4 +1,4 @@
-"""Part 006: static page definitions (g_makehtml) and generating the pages."""
+"""Static page definitions (g_makehtml) and generating the pages."""
 import os
 import re
 import shutil

@@ -1,4 +1,4 @@
-"""Part 004: front site."""
+"""Front site."""
 import requests
 
 from conftest import SITE, db
