@@ -1,1 +1,1 @@
-<%@ Page Language="C#" CodeFile="~/c_/weixinframe.cs" Inherits="weixin_Default" %>
+<%@ Page Language="C#" CodeFile="default.aspx.cs" Inherits="weixin_Default" %>

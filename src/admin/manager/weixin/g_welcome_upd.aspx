@@ -1,1 +1,1 @@
-<%@ Page Language="C#" CodeFile="g_welcome_upd.apx.cs" Inherits="cms_manager_g_welcome_upd" %>
+<%@ Page Language="C#" CodeFile="g_welcome_upd.aspx.cs" Inherits="cms_manager_g_welcome_upd" %>
