@@ -27,12 +27,11 @@ public class Weixin_model
 
         #region 匹配回复
         string sql = string.Empty;
-        string keyord = string.Empty;
+        string keyword = string.Empty;
         string[] Keywords = { };
         string reply = string.Empty;
         string mediaid = string.Empty;
         string reply_type = string.Empty;
-        string reply_desc = string.Empty;
         OleDbDataReader dr = null;
 
 
@@ -42,8 +41,8 @@ public class Weixin_model
             dr = guandongren.MakehtmlSQL.ExecuteReader(sql);
             while (dr.Read())
             {
-                keyord = dr["r_keyword"].ToString().Trim();
-                Keywords = keyord.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                keyword = dr["r_keyword"].ToString().Trim();
+                Keywords = keyword.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 reply_type = dr["r_reply_type"].ToString().Trim();
                 foreach (var key in Keywords)
                 {
@@ -85,7 +84,7 @@ public class Weixin_model
                                     WeiXinAPI.MsgItem item = new WeiXinAPI.MsgItem();
                                     item.Description = dr_mediaid["m_des"].ToString();
                                     string pic = dr_mediaid["m_url"].ToString().Replace('\\', '/');
-                                    item.PicUrl = "http://" + System.Web.HttpContext.Current.Request.Url.Host.ToString() + pic;
+                                    item.PicUrl = "http://" + System.Web.HttpContext.Current.Request.Url.Host + pic;
                                     item.Title = dr_mediaid["m_name"].ToString();
                                     item.Url = dr_mediaid["m_content_source_url"].ToString();
                                     list.Add(item);

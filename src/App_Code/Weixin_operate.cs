@@ -16,7 +16,7 @@ public class Weixin_operate
     {
     }
 
-    public static Message Get_revice(Message list)
+    public static Message Get_receive(Message list)
     {
         if (list != null)
         {
@@ -41,7 +41,6 @@ public class Weixin_operate
                     {
                         list.ToUserName = "";
                     }
-                    int CreateTime = list.CreateTime;
                     if (list.Content == null)
                     {
                         list.Content = "";
@@ -140,7 +139,6 @@ public class Weixin_operate
                 {
                     list.MsgType = "";
                 }
-                int CreateTime = list.CreateTime;
                 if (list.Event == null)
                 {
                     list.Event = "";
@@ -218,8 +216,7 @@ public class Weixin_operate
                 else
                 {
                     DateTime UpdateTime = Convert.ToDateTime(updatetime);
-                    int result;
-                    result = UpdateTime.AddSeconds(6900).CompareTo(DateTime.Now);
+                    int result = UpdateTime.AddSeconds(6900).CompareTo(DateTime.Now);
                     if (result < 0)
                     {
                         access_token = getToken(appid, appsecret);
@@ -257,8 +254,7 @@ public class Weixin_operate
                 new OleDbParameter("@w_updatetime",DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")),
                 new OleDbParameter("@w_accesstoken",wx_AccessToken)
             };
-            int result;
-            result = MakehtmlSQL.ExecuteSql(sql_update, para_update);
+            int result = MakehtmlSQL.ExecuteSql(sql_update, para_update);
             if (result > 0)
             {
                 Main.Create_log("更新AccessToken成功", "", HttpContext.Current.Request.Cookies["admin"].Value);
@@ -280,12 +276,11 @@ public class Weixin_operate
         bool matchreply = false;
 
         string sql = string.Empty;
-        string keyord = string.Empty;
+        string keyword = string.Empty;
         string[] Keywords = { };
         string reply = string.Empty;
         string mediaid = string.Empty;
         string reply_type = string.Empty;
-        string reply_desc = string.Empty;
         OleDbDataReader dr = null;
 
 
@@ -295,8 +290,8 @@ public class Weixin_operate
             dr = MakehtmlSQL.ExecuteReader(sql);
             while (dr.Read())
             {
-                keyord = dr["r_keyword"].ToString().Trim();
-                Keywords = keyord.Replace("，", ",").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                keyword = dr["r_keyword"].ToString().Trim();
+                Keywords = keyword.Replace("，", ",").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 reply_type = dr["r_reply_type"].ToString().Trim();
                 foreach (var key in Keywords)
                 {
@@ -341,7 +336,7 @@ public class Weixin_operate
                                     MsgItem item = new MsgItem();
                                     item.Description = dr_mediaid["m_des"].ToString();
                                     string pic = dr_mediaid["m_url"].ToString().Replace('\\', '/');
-                                    item.PicUrl = "http://" + HttpContext.Current.Request.Url.Host.ToString() + pic;
+                                    item.PicUrl = "http://" + HttpContext.Current.Request.Url.Host + pic;
                                     item.Title = dr_mediaid["m_name"].ToString();
                                     item.Url = dr_mediaid["m_content_source_url"].ToString();
                                     list.Add(item);
@@ -497,10 +492,10 @@ public class Weixin_operate
             match = match.NextMatch();
             First = false;
         }
-        message = replace2(message);
+        message = replaceQuery(message);
         return message;
     }
-    private static string replace2(string message)
+    private static string replaceQuery(string message)
     {
         Match match = Regex.Match(message, @"<#[\s\S]*?>", RegexOptions.IgnoreCase);
         Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -513,13 +508,13 @@ public class Weixin_operate
                 {
                     string[] temp = Tag.Split('@');
                     string TableName = temp[0];
-                    string ClumnName = temp[1];
-                    string Restlt = temp[2];
-                    if (TableName.Length > 0 && ClumnName.Length > 0 && Restlt.Length > 0)
+                    string ColumnName = temp[1];
+                    string Where = temp[2];
+                    if (TableName.Length > 0 && ColumnName.Length > 0 && Where.Length > 0)
                     {
                         try
                         {
-                            string sql = string.Format("select {0} from {1} where {2}", ClumnName, TableName, Restlt);
+                            string sql = string.Format("select {0} from {1} where {2}", ColumnName, TableName, Where);
                             string value = MakehtmlSQL.Query_object(sql).ToString();
                             message = message.Replace(match.Value, value);
                         }
@@ -542,21 +537,21 @@ public class Weixin_operate
         Dictionary<string, string> returnvalue = new Dictionary<string, string>();
         List<string[]> ListItemName = new List<string[]>();
         string sqlString = "select m_name,m_itemName from g_model where m_table='g_config'";
-        string selectFileds = string.Empty;
+        string selectFields = string.Empty;
         OleDbDataReader dataReader = MakehtmlSQL.ExecuteReader(sqlString);
         while (dataReader.Read())
         {
             ListItemName.Add(new string[] { dataReader[0].ToString(), dataReader[1].ToString(), "" });
-            selectFileds += dataReader[1].ToString() + ",";
+            selectFields += dataReader[1].ToString() + ",";
         }
         dataReader.Close();
-        string selectSql = "select " + selectFileds.TrimEnd(',') + "  from g_config";
+        string selectSql = "select " + selectFields.TrimEnd(',') + "  from g_config";
         OleDbDataReader dataReader2 = MakehtmlSQL.ExecuteReader(selectSql);
         while (dataReader2.Read())
         {
             for (int i = 0; i < ListItemName.Count; i++)
             {
-                returnvalue.Add((ListItemName[i].GetValue(0).ToString()), dataReader2[i].ToString());
+                returnvalue.Add(ListItemName[i][0], dataReader2[i].ToString());
             }
         }
         dataReader2.Close();

@@ -11,10 +11,6 @@ public partial class weixin_Default : System.Web.UI.Page
     {
         try
         {
-            string signature = Request.QueryString["signature"];
-            string timestamp = Request.QueryString["timestamp"];
-            string nonce = Request.QueryString["nonce"];
-            string echostr = Request.QueryString["echostr"];
             string uid = Request.Params["u"];
             if (string.IsNullOrEmpty(uid))
             {
@@ -29,15 +25,13 @@ public partial class weixin_Default : System.Web.UI.Page
             WeiXinCommon.EchoPass();
 
             //把XML解析成RequestMessage对象
-            ReplyMessage replyMessage;
-            string mess = "<xml><ToUserName><![CDATA[gh_000000000000]]></ToUserName>\r\n<FromUserName><![CDATA[OPENID_PLACEHOLDER]]></FromUserName>\r\n<CreateTime>1427542998</CreateTime>\r\n<MsgType><![CDATA[text]]></MsgType>\r\n<Content><![CDATA[欢迎]]></Content>\r\n<MsgId>6131250490248034511</MsgId>\r\n</xml>";
             Message requestMessage = WeiXinCommon.GetRequestMessage(Get_request());
             if (requestMessage != null)
             {
-                replyMessage = new ReplyMessage();
+                ReplyMessage replyMessage = new ReplyMessage();
 
                 //服务端--首次获取到数据调用
-                Message rec_message = Weixin_operate.Get_revice(requestMessage);
+                Message rec_message = Weixin_operate.Get_receive(requestMessage);
 
                 //匹配回复规则
                 bool matched = Weixin_operate.Match_reply(rec_message);
@@ -103,8 +97,8 @@ public partial class weixin_Default : System.Web.UI.Page
         string  _mess= System.Text.Encoding.UTF8.GetString(b);
         string _mess_sql = _mess.Replace("'", "''");
 
-        object  _mess_isExsis= guandongren.MakehtmlSQL.Query_object("select l_id from g_weixin_log where l_text ='"+_mess_sql+"'");
-        if (_mess_isExsis==null)
+        object  _mess_exists= guandongren.MakehtmlSQL.Query_object("select l_id from g_weixin_log where l_text ='"+_mess_sql+"'");
+        if (_mess_exists==null)
         {
             guandongren.MakehtmlSQL.ExecuteSql("insert into g_weixin_log (l_text,l_time)values('"+_mess_sql+"','"+DateTime.Now+"')");
 
