@@ -16,7 +16,7 @@ public partial class _Default : System.Web.UI.Page
         object c_open = MakehtmlSQL.Query_object("select c_open from g_config");
         if (c_open != null && c_open.ToString() != "否")
         {
-            Response.Write(((MakeHtml)make_html).Get_html(
+            Response.Write(make_html.Get_html(
           Server.MapPath(Main.Read_setting(0)) + "welcome.html"));
         }
         else

@@ -26,29 +26,26 @@ public partial class index : System.Web.UI.Page
         string itemcounts = Request.QueryString["itemcounts"];
         if (!string.IsNullOrEmpty(itemcounts))
         {
-            int num = Convert.ToInt32(itemcounts);
-            num = num + 1;
-            itemcounts = num.ToString();
+            itemcounts = (Convert.ToInt32(itemcounts) + 1).ToString();
         }
         else
             itemcounts = "1";
 
         mark = string.IsNullOrEmpty(mark) ? "1" : mark;
 
-        pageid = string.IsNullOrEmpty(pageid) ? @"index" : pageid;
+        pageid = string.IsNullOrEmpty(pageid) ? "index" : pageid;
 
         id = string.IsNullOrEmpty(id) ? string.Empty : id;
 
-        Response.Write(((MakeHtml)make_html).Get_html(
-                       Server.MapPath(Main.Read_setting(0)) + pageid + @".html",
-                       @"[where]|[mark]|[itemcounts]|[checkmap]|[id]|" +
-                       "[RandomNum]",
-                       @"" + where + @"" +
-                       @"|" + HttpUtility.HtmlEncode(mark) + @"" +
-                       @"|" + itemcounts + @"" +
-                       @"|" + HttpUtility.HtmlEncode(checkmap) + @"" +
-                       @"|" + HttpUtility.HtmlEncode(id) + @"" +
-                       @"|" + Main.getRandomNum(6, 1, 20) + @""
+        Response.Write(make_html.Get_html(
+                       Server.MapPath(Main.Read_setting(0)) + pageid + ".html",
+                       "[where]|[mark]|[itemcounts]|[checkmap]|[id]|[RandomNum]",
+                       where +
+                       "|" + HttpUtility.HtmlEncode(mark) +
+                       "|" + itemcounts +
+                       "|" + HttpUtility.HtmlEncode(checkmap) +
+                       "|" + HttpUtility.HtmlEncode(id) +
+                       "|" + Main.getRandomNum(6, 1, 20)
                        ));
     }
 }

@@ -23,15 +23,15 @@ public partial class cms_manager_Model_g_setting : System.Web.UI.Page
             ini.FilePath = Request.PhysicalApplicationPath + "cms_manager/setting.ini";
             //获取文本内容                  
             string dataPath = ini.ReadValue("Web_setting", "Data_value");
-            string dataTxt = ini.ReadValue("Web_setting", "Data_type");
-            string WebSite_admin_template_file = ini.ReadValue("Web_setting", "Data_url");
-            string webSite_download = ini.ReadValue("Web_setting", "Data_murl");
+            string dataType = ini.ReadValue("Web_setting", "Data_type");
+            string admin_template = ini.ReadValue("Web_setting", "Data_url");
+            string front_template = ini.ReadValue("Web_setting", "Data_murl");
             //返回显示到界面上
 
             data_value.Text = dataPath;
-            data_type.SelectedValue=dataTxt;
-            manage_template.Text = WebSite_admin_template_file;
-            this.template.Text = webSite_download;
+            data_type.SelectedValue=dataType;
+            manage_template.Text = admin_template;
+            this.template.Text = front_template;
         }
     }
     //点击事件
@@ -40,18 +40,18 @@ public partial class cms_manager_Model_g_setting : System.Web.UI.Page
         Ini ini = new Ini();
         ini.FilePath = Request.PhysicalApplicationPath + "cms_manager/setting.ini";
         string dataPath = data_value.Text;
-        string dataTxt = data_type.SelectedValue;
-        string WebSite_admin_template_file = manage_template.Text;
-        string webSite_download = template.Text;
+        string dataType = data_type.SelectedValue;
+        string admin_template = manage_template.Text;
+        string front_template = template.Text;
         if (dataPath != ""){
             //写文本
 	
 			   ini.WriteValue("Web_setting", "Data_value", dataPath);
-               ini.WriteValue("Web_setting", "Data_type", dataTxt);
-               ini.WriteValue("Web_setting", "Data_url", WebSite_admin_template_file);
-               ini.WriteValue("Web_setting", "Data_murl", webSite_download);
+               ini.WriteValue("Web_setting", "Data_type", dataType);
+               ini.WriteValue("Web_setting", "Data_url", admin_template);
+               ini.WriteValue("Web_setting", "Data_murl", front_template);
                 //重载网站配置文件
-               Main.Setting(dataPath, dataTxt, webSite_download, WebSite_admin_template_file);
+               Main.Setting(dataPath, dataType, front_template, admin_template);
                Response.Write(Main.alert_text(1, "设置成功", "g_setting.aspx"));
 
         }

@@ -20,8 +20,7 @@ public partial class g_web_upd : System.Web.UI.Page
         Main.limit_manager("3", User.Identity.Name, t);
         if (!String.IsNullOrEmpty(t) && !String.IsNullOrEmpty(id) )
         {
-            string table_id = "";
-            table_id = t.Substring(2, 1) + "_id";
+            string table_id = t.Substring(2, 1) + "_id";
 
             object template = MakehtmlSQL.Query_object("select t_template from g_table where t_tablename='" + t.Replace("'", "''") + "'");
             Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + template + "_upd.html",

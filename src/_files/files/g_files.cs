@@ -15,7 +15,7 @@ public partial class cms_manager_Files_g_files : System.Web.UI.Page
     public string Mylist;
     public string u = Main.Read_setting(0);
 
-    public class MyDateSorter : System.Collections.IComparer
+    public class MyNameSorter : System.Collections.IComparer
     {
 
         public int Compare(Object x, Object y)
@@ -36,7 +36,7 @@ public partial class cms_manager_Files_g_files : System.Web.UI.Page
             string filepath = Main.Template_path(u);
             DirectoryInfo dir = new DirectoryInfo(filepath);
             FileInfo[] fileNames = dir.GetFiles();
-            Array.Sort(fileNames, new MyDateSorter());
+            Array.Sort(fileNames, new MyNameSorter());
             foreach (FileInfo file in fileNames)
             {
                 Mylist = Mylist + "<tr class=\"tdbg\" style=\"height: 30px; background-color:#D5E3E7;\"><td align=\"left\">" + file.Name + "</td><td align=\"center\">" + file.LastWriteTime + "</td><td align=\"center\"><a href=\"g_files_upd.aspx?f=" + file.Name + "&h=1"+"&u="+u+"\">代码修改</a></td><td align=\"center\"><a href=\"g_files_del.aspx?f=" + file.Name + "&h=1"+"&u="+u+"\">删除</a></td><td align=\"center\"><a href=\"g_files_copy.aspx?f=" + file.Name + "&h=1"+"&u="+u+"\">复制</a></td></tr>";

@@ -10,23 +10,23 @@ using System.IO;
 
 public partial class cms_manager_Files_g_files_upd : System.Web.UI.Page
 {
-    string t_m = "";
+    string file_name = "";
     public bool html ;
     public string u = Main.Read_setting(0);
     protected void Page_Load(object sender, EventArgs e)
     {
-        t_m = Request.Params["f"];
+        file_name = Request.Params["f"];
         string h = Request.Params["h"];
         u = Request.Params["u"];
         string str = "";
-        if (!string.IsNullOrEmpty(t_m))
+        if (!string.IsNullOrEmpty(file_name))
         {
             if (!string.IsNullOrEmpty(h))
             {
                 html = true;
             }
             string filepath = Main.Template_path(u);
-            StreamReader sr = File.OpenText(filepath+Path.GetFileName(t_m));
+            StreamReader sr = File.OpenText(filepath+Path.GetFileName(file_name));
             string s;
             while ((s = sr.ReadLine()) != null)
             {
@@ -45,7 +45,7 @@ public partial class cms_manager_Files_g_files_upd : System.Web.UI.Page
         string filepath = Main.Template_path(u);
         if (content != "")
         {
-            StreamWriter sw = new StreamWriter(filepath+Path.GetFileName(t_m), false);
+            StreamWriter sw = new StreamWriter(filepath+Path.GetFileName(file_name), false);
             sw.Write(Server.HtmlDecode(content));
             sw.Close();
             Response.Write(Main.alert_text(2, "修改成功！", "../files/g_files.aspx?u=" + u));

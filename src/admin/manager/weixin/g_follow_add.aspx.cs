@@ -12,7 +12,7 @@ public partial class cms_manager_weixin_follow_add : System.Web.UI.Page
     Main make_htm = new Main();
     protected void Page_Load(object sender, EventArgs e)
     {
-        string uid = Request.Cookies["admin"].Value.ToString();
+        string uid = Request.Cookies["admin"].Value;
         string url = "http://" + Request.Url.Host + "/mp/?u=" + uid;
 
         Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "weixin_account_add.html", "[uid]|[url]", uid + "|" + url));

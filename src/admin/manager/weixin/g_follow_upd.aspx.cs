@@ -19,7 +19,7 @@ public partial class cms_manager_weixin_follow_upd : System.Web.UI.Page
             return;
         }
 
-        string uid = Request.Cookies["admin"].Value.ToString();
+        string uid = Request.Cookies["admin"].Value;
         string url = "http://" + Request.Url.Host + "/mp/?u=" + uid;
 
         Response.Write(make_htm.Get_html(Server.MapPath(Main.Read_setting(1)) + "weixin_account_upd.html", "[id]|[url]", id + "|" + url));

@@ -14,7 +14,7 @@ public partial class cms_manager_weixin_g_material_operate : System.Web.UI.Page
         string operation = Request.QueryString["operation"];
         string type = Request.QueryString["type"];
         string filename = string.Empty;
-        string uid = Request.Cookies["admin"].Value.ToString();
+        string uid = Request.Cookies["admin"].Value;
         string url = "http://" + Request.Url.Host + "/mp/?u=" + uid;
         string mid = Request.QueryString["m_id"];
 

@@ -13,8 +13,8 @@ public partial class cms_manager_System_ChangePwd : System.Web.UI.Page
     string a_name = string.Empty;
     protected void Page_Load(object sender, EventArgs e)
     {
-        a_id = Request.QueryString["id"] != null ? Request.QueryString["id"].ToString() : string.Empty;
-        a_name = Request.QueryString["name"] != null ? Request.QueryString["name"].ToString() : string.Empty;
+        a_id = Request.QueryString["id"] ?? string.Empty;
+        a_name = Request.QueryString["name"] ?? string.Empty;
         lblName.Text = HttpUtility.HtmlEncode(a_name);
     }
     protected void Button_Change_Click(object sender, EventArgs e)

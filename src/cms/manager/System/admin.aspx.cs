@@ -31,8 +31,7 @@ public partial class Manage_System_Admin : System.Web.UI.Page
             } 
             if (NewPassword.Text.Equals(ConfirmNewPassword.Text))
             {
-                string esql;
-                    esql = "insert into g_admin(a_name,a_password,a_islock,a_type) values('" + name.Replace("'", "''") + "','" + np + "',0,'user')";
+                    string esql = "insert into g_admin(a_name,a_password,a_islock,a_type) values('" + name.Replace("'", "''") + "','" + np + "',0,'user')";
                     guandongren.MakehtmlSQL.ExecuteSql(esql);
                     MessageLabel.Text = "添加成功!";
     

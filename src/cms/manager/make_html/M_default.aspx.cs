@@ -13,11 +13,10 @@ public partial class cms_manager_make_html_M_default : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         string page = Request.QueryString["page"];
-        int p;
         if (!Main.isNumber(page))
         { page = "1"; }
 
-        p = 1;
+        int p = 1;
         if (page != "" && page != null)
         {
             p = Convert.ToInt32(page);

@@ -50,7 +50,7 @@ public partial class cms_manager_make_html_M_manual : System.Web.UI.Page
                     {
                         if (string.IsNullOrEmpty(idt.Rows[0][0].ToString())||idt.Rows[0][0].ToString()=="0")
                         {
-                            catidlist = idarr[i].ToString();
+                            catidlist = idarr[i];
                         }
                         else
                         {
@@ -59,7 +59,7 @@ public partial class cms_manager_make_html_M_manual : System.Web.UI.Page
                     }
                     else
                     {
-                        catidlist = idarr[i].ToString();
+                        catidlist = idarr[i];
                     }
                      string[] idlist = catidlist.Split(',');
                             for (int l = 0; l < idlist.Length; l++)
@@ -118,7 +118,7 @@ public partial class cms_manager_make_html_M_manual : System.Web.UI.Page
             string fileMKeyConst = filemkey;
             
             string replaceStr = "";
-            string tempStr = "";
+            string idValue = "";
             if (filemkey == "@")
             {
                 replaceStr = t.Rows[l][0].ToString();
@@ -131,17 +131,17 @@ public partial class cms_manager_make_html_M_manual : System.Web.UI.Page
 
             if (string.IsNullOrEmpty(m_param))
             {
-                tempStr = t.Rows[l][0].ToString();
+                idValue = t.Rows[l][0].ToString();
             }
             else
             {
-                tempStr = m_param;
+                idValue = m_param;
             }
 
 
             string makeFileTpl = m_makeUrl.Replace(fileMKeyConst, replaceStr);
             string makeFile = System.Web.HttpContext.Current.Server.MapPath("~/" + makeFileTpl);
-            make_htm.Make_page(tpl, makeFile, "[id]", tempStr);
+            make_htm.Make_page(tpl, makeFile, "[id]", idValue);
 
             guandongren.MakehtmlSQL.ExecuteSql("update g_config set c_task=0");
         }
